@@ -14,6 +14,14 @@ public class BaseLesson : MonoBehaviour
 {
     #region Variables
 
+    /// <summary>
+    /// What resim_metindir holds: 0 means resim names an image file.
+    /// </summary>
+    public enum IMAGE_TYPE
+    {
+        IMAGE = 0
+    }
+
     [HeaderAttribute("BASE LESSON VARIABLES")]
     public Transform spawnHolder;
 

@@ -484,7 +484,8 @@ public class CaltarelConstants
         MainMenu,
         SubMenu1,
         SubMenu2,
-        SubMenu3
+        SubMenu3,
+        Other
     }
 
     public enum StartTextType
@@ -558,7 +559,8 @@ public class CaltarelConstants
     {
         Passive,
         Active,
-        Subs
+        Subs,
+        Free
     }
 
 

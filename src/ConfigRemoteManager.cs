@@ -28,6 +28,10 @@ public class ConfigRemoteManager : Singleton<ConfigRemoteManager>
 
     [SerializeField] internal bool isWaitSound;
 
+    [SerializeField] private Transform spawnHolder;
+    [SerializeField] private GameObject updatePanelPrefab;
+    private GameObject updatePanel;
+
     private string LocalizationTexts;
 
     private void Start()
@@ -75,8 +79,21 @@ public class ConfigRemoteManager : Singleton<ConfigRemoteManager>
             // of key/value rows.
             remoteConfigs = JsonUtility.FromJson<CaltarelConstants.RemoteConfigs>("{\"list\":" + result + "}");
             SetRemoteDataToLocalData();
+            if (isUpdateRequired) ShowUpdatePanel();
         }
         request.Dispose();
+    }
+
+    private void ShowUpdatePanel()
+    {
+        updatePanel = Instantiate(updatePanelPrefab, spawnHolder);
+        UpdatePanel.updatePanelClosed += CloseUpdatePanel;
+    }
+
+    private void CloseUpdatePanel()
+    {
+        UpdatePanel.updatePanelClosed -= CloseUpdatePanel;
+        Destroy(updatePanel);
     }
 
     /// <summary>

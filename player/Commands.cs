@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    /// <summary>
+    /// A user's input, delivered as Unity's EventSystem does (to the first handler up the
+    /// hierarchy), and the screen as text.
+    /// </summary>
+    public static class Commands
+    {
+        private static IEnumerable<GameObject> Roots()
+        {
+            return GameObject.FindRoots();
+        }
+
+        private static bool OnScreen(Transform t)
+        {
+            var p = t.position;
+            return Math.Abs(p.x) < Screen.width * 0.75f && Math.Abs(p.y) < Screen.height * 0.75f;
+        }
+
+        /// <summary>Active objects breadth-first; visible ones (on the screen) first.</summary>
+        private static List<GameObject> Active()
+        {
+            var visible = new List<GameObject>();
+            var hidden = new List<GameObject>();
+            var queue = new Queue<(Transform, bool)>(Roots().Where(g => g.activeInHierarchy).Select(g => (g.transform, true)));
+            while (queue.Count > 0)
+            {
+                var (t, shown) = queue.Dequeue();
+                shown = shown && OnScreen(t);
+                (shown ? visible : hidden).Add(t.gameObject);
+                foreach (Transform c in t) if (c.gameObject.activeSelf) queue.Enqueue((c, shown));
+            }
+            return visible.Concat(hidden).ToList();
+        }
+
+        /// <summary>An active object by name (first match) or a/b/c path.</summary>
+        public static GameObject Find(string path)
+        {
+            var parts = path.Split('/');
+            var candidates = Active().Where(g => g.name == parts[0]).ToList();
+            foreach (var start in candidates)
+            {
+                var t = start.transform;
+                foreach (var part in parts.Skip(1))
+                {
+                    t = t == null ? null : Descendants(t).FirstOrDefault(d => d.gameObject.activeInHierarchy && d.gameObject.name == part);
+                }
+                if (t != null) return t.gameObject;
+            }
+            throw new ArgumentException("No active object " + path);
+        }
+
+        private static IEnumerable<Transform> Descendants(Transform t)
+        {
+            var queue = new Queue<Transform>();
+            foreach (Transform c in t) queue.Enqueue(c);
+            while (queue.Count > 0)
+            {
+                var d = queue.Dequeue();
+                yield return d;
+                foreach (Transform c in d) queue.Enqueue(c);
+            }
+        }
+
+        private static T Handler<T>(GameObject go) where T : class
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+                foreach (var c in t.gameObject.GetComponents<MonoBehaviour>())
+                    if (c is T h && c.isActiveAndEnabled) return h;
+            return null;
+        }
+
+        private static PointerEventData Pointer(GameObject go)
+        {
+            var p = (Vector2)go.transform.position;
+            UnityEngine.Input.mousePosition = p;
+            return new PointerEventData(EventSystem.current) { position = p, pressPosition = p, pointerPress = go };
+        }
+
+        public static void Down(GameObject go)
+        {
+            UnityEngine.Input.MouseButton(true);
+            Handler<IPointerDownHandler>(go)?.OnPointerDown(Pointer(go));
+        }
+
+        public static void Up(GameObject go)
+        {
+            UnityEngine.Input.MouseButton(false);
+            Handler<IPointerUpHandler>(go)?.OnPointerUp(Pointer(go));
+        }
+
+        /// <summary>Pointer down, up and click: a Button's onClick, a Toggle's switch.</summary>
+        public static void Tap(GameObject go)
+        {
+            Down(go);
+            Up(go);
+            Handler<IPointerClickHandler>(go)?.OnPointerClick(Pointer(go));
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                var button = t.GetComponent<Button>();
+                if (button != null && button.isActiveAndEnabled)
+                {
+                    if (button.interactable) button.onClick.Invoke();
+                    return;
+                }
+                var toggle = t.GetComponent<Toggle>();
+                if (toggle != null && toggle.isActiveAndEnabled)
+                {
+                    if (toggle.interactable) toggle.isOn = !toggle.isOn;
+                    return;
+                }
+            }
+        }
+
+        public static void Hold(GameObject go, float seconds)
+        {
+            Down(go);
+            UnityEngine.Player.Run(seconds);
+            Up(go);
+        }
+
+        /// <summary>Begin, drag over the target, drop on the target, end, as the EventSystem sends them.</summary>
+        public static void Drag(GameObject from, GameObject to)
+        {
+            var data = Pointer(from);
+            var dragged = Handler<IBeginDragHandler>(from) as Component ?? Handler<IDragHandler>(from) as Component;
+            data.pointerDrag = dragged != null ? dragged.gameObject : from;
+            UnityEngine.Input.MouseButton(true);
+            Handler<IBeginDragHandler>(from)?.OnBeginDrag(data);
+            var target = (Vector2)to.transform.position;
+            UnityEngine.Input.mousePosition = target;
+            data.position = target;
+            Handler<IDragHandler>(from)?.OnDrag(data);
+            Handler<IDropHandler>(to)?.OnDrop(data);
+            UnityEngine.Input.MouseButton(false);
+            Handler<IEndDragHandler>(from)?.OnEndDrag(data);
+        }
+
+        public static void Type(GameObject go, string text)
+        {
+            go.GetComponent<InputField>().text = text;
+        }
+
+        /// <summary>The visible active UI as an indented tree.</summary>
+        public static string Show()
+        {
+            var sb = new StringBuilder();
+            foreach (var root in Roots().Where(g => g.activeInHierarchy)) Show(root.transform, 0, sb);
+            return sb.ToString();
+        }
+
+        private static void Show(Transform t, int depth, StringBuilder sb)
+        {
+            if (!t.gameObject.activeInHierarchy || !OnScreen(t)) return;
+            if (!(t is RectTransform))
+            {
+                foreach (Transform c in t) Show(c, depth, sb);
+                return;
+            }
+            var go = t.gameObject;
+            var line = new StringBuilder(new string(' ', depth * 2) + go.name);
+            var text = go.GetComponent<Text>();
+            if (text != null && text.enabled) line.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
+            var image = go.GetComponent<Image>();
+            if (image != null && image.enabled && image.sprite != null) line.Append(" [" + image.sprite.name + "]");
+            if (image != null && image.enabled && image.fillAmount < 1f) line.Append(" fill=" + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            var button = go.GetComponent<Button>();
+            if (button != null) line.Append(button.interactable ? " (button)" : " (button, not interactable)");
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null) line.Append(" toggle=" + (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " not interactable"));
+            var slider = go.GetComponent<Slider>();
+            if (slider != null) line.Append(" slider=" + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            var dropdown = go.GetComponent<Dropdown>();
+            if (dropdown != null) line.Append(" dropdown=" + dropdown.value + (dropdown.options.Count > dropdown.value ? " " + dropdown.options[dropdown.value].text : ""));
+            var input = go.GetComponent<InputField>();
+            if (input != null) line.Append(" input=\"" + input.text + "\"" + (input.interactable ? "" : " not interactable"));
+            var audio = go.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying) line.Append(" playing " + audio.lastPlayed?.name + " " + audio.lastPlayed?.length.ToString("0.0", CultureInfo.InvariantCulture) + "s");
+            var pdf = go.GetComponent<Paroxe.PdfRenderer.PDFViewer>();
+            if (pdf != null) line.Append(" pdf=" + pdf.FileURL);
+            var behaviours = go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly.GetName().Name == "Assembly-CSharp").Select(c => c.GetType().Name).ToList();
+            if (behaviours.Count > 0) line.Append(" <" + string.Join(",", behaviours) + ">");
+            sb.AppendLine(line.ToString());
+            foreach (Transform c in t) Show(c, depth + 1, sb);
+        }
+
+        /// <summary>Runs one typed command; returns what it prints.</summary>
+        public static string Run(string line)
+        {
+            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return "";
+            string Arg(int i) => words.Length > i ? words[i] : throw new ArgumentException("usage: " + words[0] + " needs more arguments");
+            switch (words[0])
+            {
+                case "tap": Tap(Find(line.Trim().Substring(4).Trim())); break;
+                case "hold": Hold(Find(Arg(1)), float.Parse(Arg(2), CultureInfo.InvariantCulture)); break;
+                case "type": Type(Find(Arg(1)), words.Length > 2 ? words[2] : ""); break;
+                case "drag": Drag(Find(Arg(1)), Find(Arg(2))); break;
+                case "key": UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg(1), true)); break;
+                case "wait": UnityEngine.Player.Run(float.Parse(Arg(1), CultureInfo.InvariantCulture)); break;
+                case "show": return Show();
+                case "quit": Application.Quit(); return "";
+                default: throw new ArgumentException("unknown command " + words[0] + " (tap, hold, type, drag, key, wait, show, quit)");
+            }
+            UnityEngine.Player.Settle();
+            return "";
+        }
+    }
+}

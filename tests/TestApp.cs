@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the app as the player does, over a fresh data folder, and taps as a user.</summary>
+public sealed class TestApp : IDisposable
+{
+    public readonly App App;
+    public readonly string DataDir;
+
+    public TestApp(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, bool offline = false, string dataDir = null, string serverData = null, bool noMicrophone = false, string server = null)
+    {
+        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
+        App = Host.App.Start(new App.Options { Server = server, Platform = platform, Offline = offline, DataDir = DataDir, ServerDataDir = serverData, NoMicrophone = noMicrophone });
+    }
+
+    public static T Get<T>(object target, string field) { return Build.Get<T>(target, field); }
+    public string Show() { return Commands.Show(); }
+    public bool Has(string path) { try { Commands.Find(path); return true; } catch (ArgumentException) { return false; } }
+    public GameObject Find(string path) { return Commands.Find(path); }
+    public void Run(string command) { Commands.Run(command); }
+    public void Tap(string path) { Commands.Run("tap " + path); }
+    public string Text(string path) { return Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+    public string Message { get { return Text("MessagePanel(Clone)/MessageText"); } }
+
+    public void Dispose()
+    {
+        App.Dispose();
+        Assert.Empty(UnityEngine.Player.Exceptions.Select(e => e.ToString()));
+    }
+}
