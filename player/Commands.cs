@@ -21,10 +21,18 @@ namespace Host
             return GameObject.FindRoots();
         }
 
+        /// <summary>On the screen, or holding something that is (a sliding holder off the screen).</summary>
+        private static bool Visible(Transform t)
+        {
+            if (OnScreen(t)) return true;
+            foreach (Transform c in t) if (c.gameObject.activeSelf && Visible(c)) return true;
+            return false;
+        }
+
         private static bool OnScreen(Transform t)
         {
             var p = t.position;
-            return Math.Abs(p.x) < Screen.width * 0.75f && Math.Abs(p.y) < Screen.height * 0.75f;
+            return Math.Abs(p.x) < Screen.width / 2f && Math.Abs(p.y) < Screen.height / 2f;
         }
 
         /// <summary>Active objects breadth-first; visible ones (on the screen) first.</summary>
@@ -32,13 +40,12 @@ namespace Host
         {
             var visible = new List<GameObject>();
             var hidden = new List<GameObject>();
-            var queue = new Queue<(Transform, bool)>(Roots().Where(g => g.activeInHierarchy).Select(g => (g.transform, true)));
+            var queue = new Queue<Transform>(Roots().Where(g => g.activeInHierarchy).Select(g => g.transform));
             while (queue.Count > 0)
             {
-                var (t, shown) = queue.Dequeue();
-                shown = shown && OnScreen(t);
-                (shown ? visible : hidden).Add(t.gameObject);
-                foreach (Transform c in t) if (c.gameObject.activeSelf) queue.Enqueue((c, shown));
+                var t = queue.Dequeue();
+                (OnScreen(t) ? visible : hidden).Add(t.gameObject);
+                foreach (Transform c in t) if (c.gameObject.activeSelf) queue.Enqueue(c);
             }
             return visible.Concat(hidden).ToList();
         }
@@ -161,7 +168,7 @@ namespace Host
 
         private static void Show(Transform t, int depth, StringBuilder sb)
         {
-            if (!t.gameObject.activeInHierarchy || !OnScreen(t)) return;
+            if (!t.gameObject.activeInHierarchy || !Visible(t)) return;
             if (!(t is RectTransform))
             {
                 foreach (Transform c in t) Show(c, depth, sb);
@@ -173,6 +180,7 @@ namespace Host
             if (text != null && text.enabled) line.Append(" \"" + text.text.Replace("\n", "\\n") + "\"");
             var image = go.GetComponent<Image>();
             if (image != null && image.enabled && image.sprite != null) line.Append(" [" + image.sprite.name + "]");
+            if (image != null && image.enabled && image.color != Color.white) line.Append(" color=" + ColorUtilityHex(image.color));
             if (image != null && image.enabled && image.fillAmount < 1f) line.Append(" fill=" + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             var button = go.GetComponent<Button>();
             if (button != null) line.Append(button.interactable ? " (button)" : " (button, not interactable)");
@@ -192,6 +200,12 @@ namespace Host
             if (behaviours.Count > 0) line.Append(" <" + string.Join(",", behaviours) + ">");
             sb.AppendLine(line.ToString());
             foreach (Transform c in t) Show(c, depth + 1, sb);
+        }
+
+        private static string ColorUtilityHex(Color c)
+        {
+            int B(float v) => (int)Math.Round(Mathf.Clamp01(v) * 255);
+            return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", B(c.r), B(c.g), B(c.b), B(c.a));
         }
 
         /// <summary>Runs one typed command; returns what it prints.</summary>

@@ -54,13 +54,16 @@ namespace Host
                 mover.leftArrow = OnClick(Button("LeftArrow" + level, panel.transform, "<", -900), mover, "LeftArrowButton").gameObject;
                 mover.rightArrow = OnClick(Button("RightArrow" + level, panel.transform, ">", 900), mover, "RightArrowButton").gameObject;
                 Set(Menu, prefixes[level - 1] + "kayanSayfalarKutusu", pages);
-                Set(Menu, prefixes[level - 1] + "sayfaGostericiKutusu", Go("PageIndicators" + level, panel.transform, 0, -450));
+                var indicators = Go("PageIndicators" + level, panel.transform, 0, -450);
+                Add<HorizontalLayoutGroup>(indicators).cellSize = new Vector2(30, 30);
+                Set(Menu, prefixes[level - 1] + "sayfaGostericiKutusu", indicators);
                 back.Add(OnClick(Button("BackButton" + level, panel.transform, "Back", -900, 450), Menu, "BackMenu").gameObject);
             }
             Set(Menu, "altMenuGeriDugmeleri", back.ToArray());
 
             var page = Go("Page", Prefabs.transform);
             page.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+            Add<GridLayoutGroup>(page);
             Set(Menu, "altSafyalarKutusuPrefab", page);
             Set(Menu, "sayfaGostericiPrefab", Image("PageIndicator", Prefabs.transform, "dot").gameObject);
             Set(Menu, "altMenuDugmePrefab", MenuButton("MenuButton", Prefabs.transform, 0, 0).gameObject);

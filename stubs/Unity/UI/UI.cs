@@ -101,8 +101,32 @@ namespace UnityEngine.UI
     public class BaseMeshEffect : UIBehaviour { }
     public class Shadow : BaseMeshEffect { public Color effectColor = Color.black; }
     public class Outline : Shadow { }
-    public abstract class LayoutGroup : UIBehaviour { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize = new Vector2(100, 100); public Vector2 spacing; }
-    public class HorizontalLayoutGroup : LayoutGroup { }
+    /// <summary>Places its active children every frame, as Unity's layout does, in rows of columns.</summary>
+    public abstract class LayoutGroup : UIBehaviour
+    {
+        public Vector2 cellSize = new Vector2(300, 150);
+        public Vector2 spacing = new Vector2(20, 20);
+        protected abstract int Columns(int count);
+        private void Update()
+        {
+            var children = new List<Transform>();
+            foreach (Transform c in transform) if (c.gameObject.activeSelf) children.Add(c);
+            int columns = Math.Max(1, Columns(children.Count));
+            for (int i = 0; i < children.Count; i++)
+            {
+                int col = i % columns, row = i / columns;
+                children[i].localPosition = new Vector3((col - (columns - 1) / 2f) * (cellSize.x + spacing.x), -row * (cellSize.y + spacing.y), 0);
+            }
+        }
+    }
+    public class GridLayoutGroup : LayoutGroup
+    {
+        public int constraintCount = 3;
+        protected override int Columns(int count) { return constraintCount; }
+    }
+    public class HorizontalLayoutGroup : LayoutGroup
+    {
+        protected override int Columns(int count) { return count; }
+    }
     public class Canvas : Behaviour { }
 }
