@@ -156,11 +156,13 @@ public class PageMover : MonoBehaviour, IDragHandler, IEndDragHandler
             if(pageNumber == 0)
             {
                 leftArrow.SetActive(false);
+                rightArrow.SetActive(true);
             }
 
             else if(pageNumber == transform.childCount - 1)
             {
                 rightArrow.SetActive(false);
+                leftArrow.SetActive(true);
             }
 
             else
@@ -227,10 +229,7 @@ public class PageMover : MonoBehaviour, IDragHandler, IEndDragHandler
             leftArrow.SetActive(false);
         }
 
-        else
-        {
-            rightArrow.SetActive(true);
-        }
+        rightArrow.SetActive(true);
 
         for (int i = 0; i < pagesButtons.Count; i++)
         {
@@ -270,10 +269,7 @@ public class PageMover : MonoBehaviour, IDragHandler, IEndDragHandler
             rightArrow.SetActive(false);
         }
         
-        else
-        {
-            leftArrow.SetActive(true);
-        }
+        leftArrow.SetActive(true);
 
         for (int i = 0; i < pagesButtons.Count; i++)
         {
