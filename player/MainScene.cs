@@ -26,6 +26,8 @@ namespace Host
             s.Prefabs = new GameObject("Prefabs");
             s.Prefabs.SetActive(false);
             s.BuildMain();
+            UnityEngine.Player.Deserialize(s.Root);
+            UnityEngine.Player.Deserialize(s.Prefabs);
             s.Root.SetActive(true);
             return s;
         }
@@ -70,8 +72,6 @@ namespace Host
             Set(lessons, "spawnHolder", Lessons);
 
             Manager(out ConfigRemoteManager config);
-            foreach (var f in new[] { "LockButtons_School_IDs", "LockButtons_GradeLevels", "LockButtons_AfterLesson_School_IDs", "LockButtons_AfterLesson_GradeLevels" })
-                Set(config, f, new string[0]);
             Set(config, "spawnHolder", Popups);
             Set(config, "updatePanelPrefab", UpdatePanel());
 
@@ -111,7 +111,7 @@ namespace Host
             Set(iap, "spawnHolder", Popups);
             Set(iap, "iapInfoPanelPrefab", IapInfoPanel());
 
-            Manager(out SettingsManager settings);
+            Manager(out SettingsManager settings).transform.SetAsFirstSibling(); // wakes (loads the saved settings) before the menu buttons read them
             Set(settings, "spawnHolder", Popups);
             Set(settings, "settingsButton", Button("SettingsButton", topBar, null, 600));
             Set(settings, "settingsPanelPrefab", SettingsPanel());

@@ -37,6 +37,32 @@ namespace UnityEngine
             return t.IsDefined(typeof(SerializableAttribute), false) && !(t.IsGenericType && !t.IsValueType && t.Namespace != null && t.Namespace.StartsWith("System"));
         }
 
+        /// <summary>
+        /// What loading a scene or prefab gives: serialized fields that hold no value get an empty
+        /// one (a string "", an empty array or list, a new [Serializable] object); object references stay null.
+        /// </summary>
+        internal static void FillDefaults(object target, int depth)
+        {
+            if (depth > 6) return;
+            foreach (var f in SerializedFields(target.GetType()))
+            {
+                var t = f.FieldType;
+                var v = f.GetValue(target);
+                if (v == null && !typeof(Object).IsAssignableFrom(t))
+                {
+                    if (t == typeof(string)) v = "";
+                    else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                    else if (!t.IsValueType) { try { v = Activator.CreateInstance(t, true); } catch (MissingMethodException) { continue; } }
+                    f.SetValue(target, v);
+                }
+                if (v != null && !(v is Object) && !(v is string) && !t.IsPrimitive && !t.IsEnum && !t.IsArray && !(v is IList))
+                {
+                    FillDefaults(v, depth + 1);
+                    if (t.IsValueType) f.SetValue(target, v);
+                }
+            }
+        }
+
         internal static Object Clone(Object original, Transform parent)
         {
             var srcGo = original is GameObject g ? g : ((Component)original).gameObject;

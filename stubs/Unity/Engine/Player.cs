@@ -40,6 +40,15 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static readonly LoopContext context = new LoopContext();
 
+        /// <summary>
+        /// Gives every script under root the values a scene or prefab load gives serialized fields
+        /// that hold none (see Cloner.FillDefaults). The host calls it once its objects are built.
+        /// </summary>
+        public static void Deserialize(GameObject root)
+        {
+            foreach (var b in root.GetComponentsInChildren<MonoBehaviour>(true)) Cloner.FillDefaults(b, 0);
+        }
+
         /// <summary>Tears down every object (OnDisable and OnDestroy run) and starts a new session over dataPath.</summary>
         public static void Reset(string dataPath)
         {
