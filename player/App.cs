@@ -18,6 +18,9 @@ namespace Host
             public string ServerDataDir;
             public bool Offline;
             public bool NoMicrophone;
+            /// <summary>Tests: run frames until this holds and call AtPause, before the first settle.</summary>
+            public Func<bool> PauseWhen;
+            public Action AtPause;
         }
 
         public Scene Scene { get; private set; }
@@ -37,6 +40,11 @@ namespace Host
             Application.platform = options.Platform;
             if (options.Offline) Application.internetReachability = NetworkReachability.NotReachable;
             app.Scene = Scene.Load();
+            if (options.PauseWhen != null)
+            {
+                for (int i = 0; i < 3000 && !options.PauseWhen(); i++) UnityEngine.Player.Step();
+                options.AtPause();
+            }
             UnityEngine.Player.Settle();
             return app;
         }

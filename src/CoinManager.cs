@@ -70,6 +70,7 @@ public class CoinManager : Singleton<CoinManager>
 
         tempCoin = userCoin;
         coinText.text = userCoin.ToString("N0");
+        coinDisplay.SetActive(true);
     }
 
     public void SaveCoin(int coin)

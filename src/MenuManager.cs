@@ -727,9 +727,10 @@ public class MenuManager : Singleton<MenuManager>
     public bool IsLock(MenuType tur, int sira, int _menuid, string _head, int _altmenuid, int _enaltmenuid, int _icerik_id)
     {
         bool isExit = false;
-        // sira is 1-based. The first item (sira 1 becomes 0) is never locked.
+        // sira is 1-based. The first item (sira 1 becomes 0) and the category buttons (sira_no 0)
+        // are never locked.
         sira -= 1;
-        if (sira != 0)
+        if (sira > 0)
         {
             List<MenuButton> itemList = new List<MenuButton>();
             // Only the level currently shown, buttonsList[order], is searched, so order must be 0

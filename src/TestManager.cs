@@ -317,14 +317,16 @@ public class TestManager : BaseLesson
         questionsPanel.SetActive(false);
         resultsPanel.SetActive(true);
 
-        // Every question correct earns a 50 coin bonus plus a celebration effect.
+        // Every question correct shows a celebration effect; the 50 coin bonus is paid on the first
+        // check only, like the score coins below.
         if (trueCount == questionsCount)
         {
             var effect = Instantiate(soundManager.effect1);
             effect.transform.SetParent(transform);
             effect.transform.position = new Vector3(0, 0, 5f);
 
-            CoinManager.Instance.SaveBonusCoin(50);
+            if (isCheckButtonClicked == false)
+                CoinManager.Instance.SaveBonusCoin(50);
         }
 
         // The score coins are given once per TestManager instance, even if the test is restarted

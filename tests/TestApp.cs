@@ -13,10 +13,10 @@ public sealed class TestApp : IDisposable
     public readonly App App;
     public readonly string DataDir;
 
-    public TestApp(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, bool offline = false, string dataDir = null, string serverData = null, bool noMicrophone = false, string server = null)
+    public TestApp(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, bool offline = false, string dataDir = null, string serverData = null, bool noMicrophone = false, string server = null, Func<bool> pauseWhen = null, Action atPause = null)
     {
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
-        App = Host.App.Start(new App.Options { Server = server, Platform = platform, Offline = offline, DataDir = DataDir, ServerDataDir = serverData, NoMicrophone = noMicrophone });
+        App = Host.App.Start(new App.Options { Server = server, Platform = platform, Offline = offline, DataDir = DataDir, ServerDataDir = serverData, NoMicrophone = noMicrophone, PauseWhen = pauseWhen, AtPause = atPause });
     }
 
     public static T Get<T>(object target, string field) { return Build.Get<T>(target, field); }
@@ -31,6 +31,7 @@ public sealed class TestApp : IDisposable
     public void Dispose()
     {
         App.Dispose();
+        UnityEngine.Purchasing.UnityPurchasing.ClearOwnedForTest();
         Assert.Empty(UnityEngine.Player.Exceptions.Select(e => e.ToString()));
     }
 }

@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// The licence server always refuses and the store answers unpaid, so these tests begin behind
+/// those checks: they raise the acceptance themselves, or mark the product owned in the store.
+/// </summary>
+public class ActiveUserTests
+{
+    private const string Key = "TEST-KEY-1";
+
+    /// <summary>What ActivationPanel does with a "KAYDEDILDI,school,level" reply, then its event.</summary>
+    public static void Accept(int school, int level, bool deviceChanged = false)
+    {
+        PlayerPrefs.SetString(CaltarelConstants.LicenceKeyPrefs, Key);
+        PlayerPrefs.SetInt(CaltarelConstants.UserSchoolPrefs, school);
+        PlayerPrefs.SetInt(CaltarelConstants.UserLevelPrefs, level);
+        var app = Singleton<ApplicationManager>.Instance;
+        app.licencekey = Key;
+        app.schoolID = school;
+        app.gradeLevel = level;
+        ActivationPanel.applicationActivated?.Invoke(deviceChanged);
+        UnityEngine.Player.Settle();
+    }
+
+    private static string Post(TestApp app, string endpoint)
+    {
+        using (var http = new HttpClient())
+            return http.PostAsync(app.App.Server.Url + "/App/AppPhp/" + endpoint, new FormUrlEncodedContent(new Dictionary<string, string> { { "LanguageField", "" }, { "LicenceKeyField", Key } })).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    private static string NewDir() { return Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N")); }
+
+    [Fact]
+    public void FirstActivationMakesTheUserActiveAndSyncsNewData()
+    {
+        using (var app = new TestApp())
+        {
+            Accept(101, 2);
+            var manager = Singleton<ApplicationManager>.Instance;
+            Assert.Equal(CaltarelConstants.UserType.Active, manager.userType);
+            Assert.Equal(101, manager.schoolID);
+            Assert.False(app.Has("ActivationPanel(Clone)") || app.Has("ActivateButton") || app.Has("HiddenActivationButton"));
+            Assert.Equal("0", app.Text("CoinText"));
+            Assert.Equal(Key, Singleton<DataManager>.Instance.userData.userId);
+            Assert.Contains(Key, PlayerPrefs.GetString(CaltarelConstants.UserDataPrefs));
+            Assert.Equal("{\"list\":[]}", Post(app, "GetUserContent.php"));
+        }
+    }
+
+    [Fact]
+    public void ChangedDeviceTakesTheUsersContentFromTheServer()
+    {
+        using (var app = new TestApp())
+        {
+            Accept(101, 2);
+            using (var http = new HttpClient())
+                http.PostAsync(app.App.Server.Url + "/App/AppPhp/AddUserContent.php", new FormUrlEncodedContent(new Dictionary<string, string> { { "LanguageField", "" }, { "LicenceKeyField", Key }, { "UserDataField", "{\"list\":[{\"kategori_id\":1,\"menu_id\":1,\"sure\":30}]}" } })).Wait();
+            Accept(101, 2, deviceChanged: true);
+            var list = Singleton<DataManager>.Instance.userData.userContent.list;
+            Assert.Equal(30, Assert.Single(list).sure);
+        }
+    }
+
+    [Fact]
+    public void SavedKeyAcceptedAtStartLoadsTheUsersData()
+    {
+        var dir = NewDir();
+        using (new TestApp(dataDir: dir)) Accept(101, 3);
+        Func<bool> checking = () => ActivationManager.activationChecked != null && ActivationManager.activationChecked.GetInvocationList().Any(d => d.Target is ApplicationManager);
+        using (var app = new TestApp(dataDir: dir, pauseWhen: checking, atPause: () =>
+        {
+            PlayerPrefs.SetInt(CaltarelConstants.UserSchoolPrefs, 101);
+            PlayerPrefs.SetInt(CaltarelConstants.UserLevelPrefs, 3);
+            ActivationManager.activationChecked.Invoke();
+        }))
+        {
+            var manager = Singleton<ApplicationManager>.Instance;
+            Assert.Equal(CaltarelConstants.UserType.Active, manager.userType);
+            Assert.Equal(3, manager.gradeLevel);
+            Assert.Equal(Key, Singleton<DataManager>.Instance.userData.userId);
+            Assert.True(app.Has("CoinDisplay"));
+            Assert.False(app.Has("MessagePanel(Clone)") || app.Has("ActivateButton"));
+        }
+    }
+
+    [Fact]
+    public void GradeLevelOpensItemsUpToIt()
+    {
+        using (var app = new TestApp())
+        {
+            app.Tap("ActivationPanel(Clone)/CloseButton");
+            Accept(101, 0);
+            app.Tap("Words");
+            Assert.Equal(1, app.Find("Extra").GetComponent<MenuButton>().kilitli);
+            app.Tap("BackButton1");
+            Accept(101, 1);
+            app.Tap("Words");
+            Assert.Equal(0, app.Find("Extra").GetComponent<MenuButton>().kilitli);
+        }
+    }
+
+    [Fact]
+    public void AfterLessonRuleLocksWhatFollowsAnUnfinishedLesson()
+    {
+        using (var app = new TestApp())
+        {
+            app.Tap("ActivationPanel(Clone)/CloseButton");
+            Accept(102, 1);
+            app.Tap("Words");
+            Assert.Equal(0, app.Find("Hello").GetComponent<MenuButton>().kilitli);
+            Assert.Equal(1, app.Find("Colours").GetComponent<MenuButton>().kilitli);
+            Assert.Equal(0, app.Find("Words").GetComponent<MenuButton>().kilitli);
+        }
+    }
+
+    [Fact]
+    public void SessionIsSentOnQuit()
+    {
+        using (var app = new TestApp())
+        {
+            Accept(101, 2);
+            app.Tap("ExitButton");
+            for (int i = 0; i < 100 && UnityEngine.Player.Busy; i++) System.Threading.Thread.Sleep(20);
+            Assert.Contains("\"sure\"", Assert.Single(app.App.Server.Sessions(Key)));
+        }
+    }
+
+    [Fact]
+    public void AcceptedPurchaseMakesTheUserSubscribedAndOpensEverything()
+    {
+        using (var app = new TestApp(RuntimePlatform.Android))
+        {
+            app.Tap("ActivationPanel(Clone)/CloseButton");
+            UnityPurchasing.MarkOwnedForTest(CaltarelConstants.iapAndroidName);
+            app.Tap("BuyButton");
+            app.Tap("AgreeButton");
+            Assert.Equal(CaltarelConstants.UserType.Subs, Singleton<ApplicationManager>.Instance.userType);
+            Assert.False(app.Has("BuyButton") || app.Has("ActivateButton"));
+            app.Tap("Words");
+            Assert.Equal(0, app.Find("Extra").GetComponent<MenuButton>().kilitli);
+        }
+    }
+
+    [Fact]
+    public void ReceiptAtStartMakesTheUserSubscribed()
+    {
+        UnityPurchasing.MarkOwnedForTest(CaltarelConstants.iapAndroidName);
+        using (var app = new TestApp(RuntimePlatform.Android))
+        {
+            Assert.Equal(CaltarelConstants.UserType.Subs, Singleton<ApplicationManager>.Instance.userType);
+            Assert.False(app.Has("ActivationPanel(Clone)") || app.Has("BuyButton"));
+        }
+    }
+}
