@@ -143,6 +143,7 @@ namespace Host
             var dragged = Handler<IBeginDragHandler>(from) as Component ?? Handler<IDragHandler>(from) as Component;
             data.pointerDrag = dragged != null ? dragged.gameObject : from;
             UnityEngine.Input.MouseButton(true);
+            UnityEngine.Player.Step(); // the press and the release fall in different frames, as in a real drag
             Handler<IBeginDragHandler>(from)?.OnBeginDrag(data);
             var target = (Vector2)to.transform.position;
             UnityEngine.Input.mousePosition = target;
@@ -153,9 +154,15 @@ namespace Host
             Handler<IEndDragHandler>(from)?.OnEndDrag(data);
         }
 
+        /// <summary>An InputField's text, a Slider's value or a Dropdown's index.</summary>
         public static void Type(GameObject go, string text)
         {
-            go.GetComponent<InputField>().text = text;
+            var slider = go.GetComponent<Slider>();
+            var dropdown = go.GetComponent<Dropdown>();
+            var bad = new ArgumentException("not a number: " + text);
+            if (slider != null) slider.value = float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : throw bad;
+            else if (dropdown != null) dropdown.value = int.TryParse(text, out var i) ? i : throw bad;
+            else go.GetComponent<InputField>().text = text;
         }
 
         /// <summary>The visible active UI as an indented tree.</summary>

@@ -79,6 +79,7 @@ namespace Host
             b.altYazi = Text("SubText", go.transform);
             b.rakamYazi = Text("Percent", go.transform);
             b.onayGrafik = Image("Check", go.transform);
+            b.onayGrafik.gameObject.SetActive(false);
             b.lockImage = Image("Lock", go.transform, "lock").gameObject;
             var bar = Image("Bar", go.transform, "bar");
             b.fillBar = Image("Fill", bar.transform, "fill");

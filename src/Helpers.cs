@@ -112,15 +112,15 @@ public class Helpers : MonoBehaviour
             }
             else
             {
-                // In-memory data is the first downloadList entry whose isim matches dosyaadi. If
-                // there is no entry, this throws.
+                // In-memory data is the first downloadList entry of that file type whose isim
+                // matches dosyaadi. If there is no entry, this throws.
                 if (typeof(T) == typeof(AudioClip))
                 {
-                    LoadSoundByte(Base64Manager.Instance.downloadList.Where(e =>e.isim == dosyaadi).ToList()[0].bytes, m, delegate(UnityEngine.Object v) { callback?.Invoke((T)v); });
+                    LoadSoundByte(Base64Manager.Instance.downloadList.Where(e =>e.isim == dosyaadi && e.hedef.EndsWith(".ogg")).ToList()[0].bytes, m, delegate(UnityEngine.Object v) { callback?.Invoke((T)v); });
                 }
                 else
                 {
-                    var bytes = Base64Manager.Instance.downloadList.Where(e =>e.isim == dosyaadi).ToList()[0].bytes;
+                    var bytes = Base64Manager.Instance.downloadList.Where(e =>e.isim == dosyaadi && e.hedef.EndsWith(".png")).ToList()[0].bytes;
                     callback?.Invoke((T)(UnityEngine.Object)CreateSpriteByte(bytes));
                 }
             }

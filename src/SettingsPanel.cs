@@ -160,7 +160,7 @@ public class SettingsPanel : MonoBehaviour
     public void ContentSelectByte()
     {
         settingsManager.ContentSelectByte(downloadToggleByte.isOn);
-        downloadToggle.interactable = downloadToggleByte.isOn;
+        downloadToggleByte.interactable = downloadToggleByte.isOn;
         settingsManager.ContentSelect(!downloadToggleByte.isOn);
         downloadToggle.interactable = !downloadToggleByte.isOn;
         downloadToggle.isOn = !downloadToggleByte.isOn;

@@ -16,7 +16,7 @@ public class ActiveUserTests
     private const string Key = "TEST-KEY-1";
 
     /// <summary>What ActivationPanel does with a "KAYDEDILDI,school,level" reply, then its event.</summary>
-    public static void Accept(int school, int level, bool deviceChanged = false)
+    private static void Accept(int school, int level, bool deviceChanged = false)
     {
         PlayerPrefs.SetString(CaltarelConstants.LicenceKeyPrefs, Key);
         PlayerPrefs.SetInt(CaltarelConstants.UserSchoolPrefs, school);

@@ -35,9 +35,22 @@ namespace UnityEngine
                 var info = StbImageSharp.ImageInfo.FromStream(new MemoryStream(data));
                 if (info == null) return false;
                 tex.Resize(info.Value.Width, info.Value.Height);
+                tex.name = PngTitle(data) ?? tex.name;
                 return true;
             }
             catch (Exception) { return false; }
+        }
+
+        /// <summary>A PNG's tEXt "Title" (the placeholder pictures carry their name there, for the host's screen).</summary>
+        private static string PngTitle(byte[] d)
+        {
+            for (int i = 8; i + 12 <= d.Length; i += 12 + (d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3]))
+            {
+                int n = d[i] << 24 | d[i + 1] << 16 | d[i + 2] << 8 | d[i + 3];
+                var text = System.Text.Encoding.Latin1.GetString(d, i + 4, 4 + Math.Min(n, d.Length - i - 8));
+                if (text.StartsWith("tEXtTitle\0")) return text.Substring(10);
+            }
+            return null;
         }
     }
 
