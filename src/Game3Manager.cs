@@ -387,6 +387,7 @@ public class Game3Manager : BaseLesson
         ChangeMenuVisibility(questionText.gameObject, false);
         ChangeMenuVisibility(boardImage.gameObject, false);
         ChangeMenuVisibility(teacher, false);
+        teacher.transform.localPosition = new Vector3(teacher.transform.localPosition.x - 200, teacher.transform.localPosition.y, teacher.transform.localPosition.z);
         for (int i = 0; i < answers.Length; i++)
         {
             answers[i].SetActive(false);

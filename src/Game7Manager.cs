@@ -468,6 +468,7 @@ public class Game7Manager : BaseLesson
         ChangeMenuVisibility(questionText.gameObject, false);
         ChangeMenuVisibility(boardImage.gameObject, false);
         ChangeMenuVisibility(teacher, false);
+        teacher.transform.localPosition = new Vector3(teacher.transform.localPosition.x - 200f, teacher.transform.localPosition.y, teacher.transform.localPosition.z);
         ChangeMenuVisibility(soundButton, false);
 
         for (int i = 0; i < answers.Length; i++)

@@ -90,6 +90,60 @@ public class ActiveUserTests
         }
     }
 
+    /// <summary>Opens a lesson, accepting the key check it makes on the way, and plays it to the end.</summary>
+    private static void FinishLesson(TestApp app, string name)
+    {
+        Host.Commands.Tap(app.Find(name));
+        ActivationManager.activationChecked.Invoke();
+        UnityEngine.Player.Settle();
+        app.Run("wait 1");
+        if (app.Has("LetStartsButton")) app.Tap("LetStartsButton");
+        for (int i = 0; i < 20 && !app.Has("EndButton"); i++) app.Tap("ListenOrNextButton");
+        app.Tap("EndButton");
+        app.Run("wait 4");
+    }
+
+    [Fact]
+    public void FinishedLessonIsRecordedWithFallingCoinsAndACheck()
+    {
+        using (var app = new TestApp())
+        {
+            Accept(101, 1);
+            app.Tap("Words");
+            FinishLesson(app, "Colours");
+            Assert.Equal(100, Singleton<CoinManager>.Instance.GetCoin());
+            Assert.True(app.Has("Colours/Check"));
+            Assert.Contains("\"menu_id\":2", Post(app, "GetUserContent.php"));
+            FinishLesson(app, "Colours");
+            Assert.Equal(180, Singleton<CoinManager>.Instance.GetCoin());
+            PlayerPrefs.SetInt(CaltarelConstants.LicenceKeyPrefs + "Lesson:1200", 5);
+            FinishLesson(app, "Colours");
+            Assert.Equal(190, Singleton<CoinManager>.Instance.GetCoin());
+            Assert.Equal(3, Singleton<DataManager>.Instance.userData.userContent.list.Count);
+        }
+    }
+
+    [Fact]
+    public void MenuProgressCountsFinishedLessonsOnce()
+    {
+        using (var app = new TestApp())
+        {
+            Accept(101, 1);
+            app.Tap("Words");
+            app.Tap("Animals");
+            app.Tap("Pets");
+            FinishLesson(app, "My pets");
+            FinishLesson(app, "My pets");
+            app.Tap("BackButton3");
+            Assert.Equal("%50", app.Text("Pets/Percent"));
+            Assert.False(app.Has("Pets/Check"));
+            app.Tap("Pets");
+            FinishLesson(app, "Is it a cat?");
+            app.Tap("BackButton3");
+            Assert.True(app.Has("Pets/Check"));
+        }
+    }
+
     [Fact]
     public void GradeLevelOpensItemsUpToIt()
     {
