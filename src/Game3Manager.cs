@@ -248,8 +248,8 @@ public class Game3Manager : BaseLesson
             SPK(objectList[randomQuestionsList[counter]].soru, soundManager.speakSoundSource, true);
         }
 
-        // This slides the teacher 200 units right. Yeniden slides it 200 back, so the two moves
-        // must stay paired.
+        // This slides the teacher 200 units right. Yeniden, or OyunBitti after the last question,
+        // slides it 200 back, so the moves must stay paired.
         teacher.GetComponent<Ogretmen>().HedefeKaydir(new Vector3(teacher.transform.localPosition.x + 200, teacher.transform.localPosition.y, teacher.transform.localPosition.z));
         yield return new WaitForSeconds(0.2f);
         teacher.GetComponent<Ogretmen>().kafa.transform.localScale = new Vector3(1, 1, 1);
