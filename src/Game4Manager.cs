@@ -323,6 +323,9 @@ public class Game4Manager : BaseLesson
             {
                 rastgeleKelimeler = Helpers.RastgeleBenzersizSayilar(answerWordArray.Length, answerWordArray.Length);
             }
+            // In word order, so the order-th tile (tile ids index the blanked words) has the
+            // order-th blank as its slot.
+            rastgeleKelimeler.Sort();
         }
 
         // Slots and tiles are built by two coroutines running side by side, with one object every
@@ -467,7 +470,7 @@ public class Game4Manager : BaseLesson
             {
                 // A wrong drop leaves order unchanged, so the hand shows the same word again.
                 order += 1;
-                if (order == answerWordArray.Length)
+                if (order == (menuManager.kalip == CaltarelConstants.LessonType.StoriesGame4 ? rastgeleKelimeler.Count : answerWordArray.Length))
                 {
                     //artık gösterme.
                     PlayerPrefs.SetInt(prefs, 1);
@@ -655,7 +658,9 @@ public class Game4Manager : BaseLesson
 
         // Coins are saved at once, while the bar is still filling.
         Singleton<CoinManager>.Instance.SaveCoin(coin);
-        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
 
     public void OyunuYenidenOyna()
@@ -703,8 +708,8 @@ public class Game4Manager : BaseLesson
     }
 
     /// <summary>
-    /// Moves the hand from the tile whose id equals order to the slot with the same id; it does
-    /// nothing if no tile matches.
+    /// Moves the hand from the tile whose id equals order to the slot with the same id (in
+    /// StoriesGame4 the order-th blank); it does nothing if no tile matches.
     /// </summary>
     void YardimEt()
     {
@@ -716,7 +721,7 @@ public class Game4Manager : BaseLesson
                 hand.GetComponent<El>().baslangicpoz = hand.transform.position;
                 for (int j = 0; j < ghosts.Count; j++)
                 {
-                    if (ghosts[j].GetComponent<KellimePrefab>().id == order)
+                    if (ghosts[j].GetComponent<KellimePrefab>().id == (menuManager.kalip == CaltarelConstants.LessonType.StoriesGame4 ? rastgeleKelimeler[order] : order))
                     {
                         hand.GetComponent<El>().HedefeKaydir(ghosts[j].transform.position);
                         break;

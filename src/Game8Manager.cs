@@ -45,6 +45,16 @@ public class Game8Manager : BaseLesson
 
     #region Setup Methods
 
+    void OnEnable()
+    {
+        Slote2.droppedEvent += CheckGameEnd;
+    }
+
+    void OnDisable()
+    {
+        Slote2.droppedEvent -= CheckGameEnd;
+    }
+
     private void Start()
     {
         // The key is per licence and per game. Its presence in PlayerPrefs means the guided help
@@ -632,7 +642,9 @@ public class Game8Manager : BaseLesson
         }
 
         Singleton<CoinManager>.Instance.SaveCoin(yildizSayisi);
-        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
 
     public void OyunuYenidenOyna()
