@@ -445,7 +445,9 @@ public class Game2Manager : BaseLesson
         }
 
         CoinManager.Instance.SaveCoin(coin);
-        DataManager.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = System.DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        DataManager.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
     #endregion
 }

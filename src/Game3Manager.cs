@@ -444,6 +444,8 @@ public class Game3Manager : BaseLesson
         }
 
         CoinManager.Instance.SaveCoin(basari);
-        DataManager.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = System.DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        DataManager.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
 }

@@ -526,7 +526,9 @@ public class Game7Manager : BaseLesson
         }
 
         Singleton<CoinManager>.Instance.SaveCoin(para);
-        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = System.DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
 
     public List<int> randomQuestionsList = new List<int>();

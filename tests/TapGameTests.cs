@@ -74,6 +74,7 @@ public class TapGameTests
             }
             Assert.True(app.Has("Smile") && !app.Has("BoardPicture") && !app.Has("AnswerA"));
             Assert.Equal(150, Coins);
+            Assert.NotEqual(default(System.DateTime).ToString(), Singleton<DataManager>.Instance.userData.userContent.list.Last().bitis);
             app.Tap("ReplayButton");
             app.Run("wait 1");
             Assert.False(app.Has("Smile") || app.Has("ReplayButton"));
