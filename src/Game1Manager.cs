@@ -443,6 +443,8 @@ public class Game1Manager : BaseLesson
         }
         // Coins are saved right away, before the bar animation ends.
         Singleton<CoinManager>.Instance.SaveCoin(coin);
-        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
 }

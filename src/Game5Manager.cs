@@ -412,6 +412,8 @@ public class Game5Manager : BaseLesson
             score = 0;
 
         Singleton<CoinManager>.Instance.SaveCoin(score);
-        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
 }

@@ -178,6 +178,7 @@ public class Game6Manager : BaseLesson
             }
             else
             {
+                questions[prefabCounter].GetComponent<SoruPrefab>().resim.GetComponent<Image>().sprite = null;
                 questions[prefabCounter].GetComponent<SoruPrefab>().yazi.GetComponent<Text>().text = Singleton<LanguageManager>.Instance.CheckRTL(objects[randomQuestionsList[i]].resimyazi);
                 questions[prefabCounter].GetComponent<SoruPrefab>().yazi.SetActive(true);
             }
@@ -432,6 +433,8 @@ public class Game6Manager : BaseLesson
             score = 0;
 
         Singleton<CoinManager>.Instance.SaveCoin(score);
-        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, timeSpan.Seconds);
+        endTime = DateTime.Now;
+        timeSpan = endTime.Subtract(startTime);
+        Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
     }
 }
