@@ -34,6 +34,21 @@ public class StartupTests
             Assert.True(app.Has("ActivateButton") && app.Has("HiddenActivationButton"));
             Assert.False(app.Has("BuyButton") || app.Has("RestoreButton"));
             Assert.True(app.Has("ActivationPanel(Clone)"));
+            Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
+        }
+    }
+
+    [Fact]
+    public void OnlyArabicTextIsTurnedRightToLeft()
+    {
+        using (new TestApp())
+        {
+            var language = Singleton<LanguageManager>.Instance;
+            Assert.Equal("ab\ncd", language.CheckRTL("ab\ncd"));
+            language.caltarelLanguage = CaltarelConstants.CaltarelLanguage.Arabic;
+            Assert.Equal("ba\ndc", language.CheckRTL("ab\ncd"));
+            Assert.Null(language.CheckRTL(null));
+            language.caltarelLanguage = CaltarelConstants.CaltarelLanguage.English;
         }
     }
 
