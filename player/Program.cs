@@ -31,7 +31,7 @@ namespace Host
                 {
                     Console.WriteLine("> " + line);
                     try { Console.Write(Commands.Run(line)); }
-                    catch (ArgumentException e) { Console.WriteLine(e.Message); }
+                    catch (Exception e) when (e is ArgumentException || e is FormatException) { Console.WriteLine(e.Message); }
                 }
             }
             return 0;
