@@ -21,6 +21,26 @@ namespace Host
             Set(lessons, "plusScreen", PlusScreen());
         }
 
+        /// <summary>What every game screen holds: the song panel, the hint hand, the result bar and faces, replay and continue, and the sounds.</summary>
+        private void GameBase(BaseLesson g, Transform t)
+        {
+            g.youtubePanelPrefab = VideoPanelPrefab;
+            g.hand = Add<El>(Image("Hand", t, "hand").gameObject).gameObject;
+            var bar = Image("ResultBar", t, "bar");
+            Set(g, "bar", bar.gameObject);
+            var fill = Image("BarFill", bar.transform, "fill");
+            fill.type = UnityEngine.UI.Image.Type.Filled;
+            Set(g, "barFill", fill);
+            Set(g, "smile", Image("Smile", t, "smile", 0, 200).gameObject);
+            Set(g, "sad", Image("Sad", t, "sad", 0, 200).gameObject);
+            Set(g, "replayButton", Button("ReplayButton", t, "Replay", -200, -250).gameObject);
+            Set(g, "continButton", Button("ContinueButton", t, "Continue", 200, -250).gameObject);
+            Set(g, "trueSounds", new[] { Clip("well_done", 1f) });
+            Set(g, "falseSounds", new[] { Clip("oops", 0.3f) });
+            foreach (var sound in new[] { "lastFalseSound", "effectSound" }) Set(g, sound, Clip(sound, 1f));
+            foreach (var sound in new[] { "trueSound", "falseSound" }) Set(g, sound, Clip(sound, 0.3f));
+        }
+
         /// <summary>
         /// The screen of lesson types 1-10 and 18-22 (Lesson_Manager): the start panel under the
         /// object panel (picture in the story mask, text, title bar, hand) with its button bar, and

@@ -86,21 +86,9 @@ namespace Host
             }
             Set(game, "planes", planes);
             Set(game, "ps", Effect("Stars"));
-            game.hand = Add<El>(Image("Hand", game.transform, "hand").gameObject).gameObject;
             game.startBar = Image("TitleBar", game.transform, null, 0, 480).gameObject;
-            game.youtubePanelPrefab = VideoPanelPrefab;
-
-            var bar = Image("ResultBar", game.transform, "bar");
-            Set(game, "bar", bar.gameObject);
-            Set(game, "barFill", Image("BarFill", bar.transform, "fill"));
-            Set(game, "smile", Image("Smile", game.transform, "smile", 0, 200).gameObject);
-            Set(game, "sad", Image("Sad", game.transform, "sad", 0, 200).gameObject);
-            Set(game, "replayButton", Button("ReplayButton", game.transform, "Replay", -150, -200).gameObject);
-            Set(game, "continButton", Button("ContinueButton", game.transform, "Continue", 150, -200).gameObject);
-
-            Set(game, "trueSounds", new[] { Clip("well_done", 1f) });
-            Set(game, "falseSounds", new[] { Clip("oops"), Clip("try_again") });
-            foreach (var sound in new[] { "lastFalseSound", "trueSound", "effectSound", "questionSound", "answerSound", "planeSound" })
+            GameBase(game, game.transform);
+            foreach (var sound in new[] { "questionSound", "answerSound", "planeSound" })
                 Set(game, sound, Clip(sound));
             return game.gameObject;
         }

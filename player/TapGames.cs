@@ -103,25 +103,5 @@ namespace Host
             GameBase(g, t);
             return root;
         }
-
-        /// <summary>What every game screen holds: the score bar and faces, replay and continue, the hint hand and the sounds.</summary>
-        private void GameBase(BaseLesson g, Transform t)
-        {
-            g.youtubePanelPrefab = VideoPanelPrefab;
-            g.hand = Add<El>(Image("Hand", t, "hand").gameObject).gameObject;
-            var bar = Image("ScoreBar", t, "bar", 0, 0);
-            Set(g, "bar", bar.gameObject);
-            Set(g, "barFill", Image("ScoreFill", bar.transform, "fill"));
-            Set(g, "smile", Image("Smile", t, "smile", 0, 200).gameObject);
-            Set(g, "sad", Image("Sad", t, "sad", 0, 200).gameObject);
-            Set(g, "replayButton", Button("ReplayButton", t, "Replay", -200, -250).gameObject);
-            Set(g, "continButton", Button("ContinueButton", t, "Continue", 200, -250).gameObject);
-            Set(g, "trueSounds", new[] { Clip("well_done", 1f) });
-            Set(g, "falseSounds", new[] { Clip("oops", 0.3f) });
-            Set(g, "lastFalseSound", Clip("try_again", 1f));
-            Set(g, "trueSound", Clip("right", 0.3f));
-            Set(g, "falseSound", Clip("wrong", 0.3f));
-            Set(g, "effectSound", Clip("applause", 1f));
-        }
     }
 }

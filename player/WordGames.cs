@@ -26,7 +26,6 @@ namespace Host
         {
             var game = Add<T>(Go(name, Prefabs.transform));
             var t = game.transform;
-            game.youtubePanelPrefab = VideoPanelPrefab;
             Set(game, "foto", Image("Picture", t, null, 0, 300).gameObject);
             var bar = Image("SubtitleBar", t, null, 0, 120);
             Set(game, "altYaziBar", bar.gameObject);
@@ -35,20 +34,8 @@ namespace Host
             Set(game, "kelimePaneli", Grid("Words", t, -280));
             Set(game, "hayaletKelimePrefab", slotPrefab ?? (slotPrefab = Tile("Slot", new Sprite[0], typeof(Slote2))));
             Set(game, "kelimePrefab", wordPrefab ?? (wordPrefab = Tile("Word", new[] { Sprite("tile1"), Sprite("tile2"), Sprite("tile3") }, typeof(SurukleBirak2))));
-            var result = Image("ResultBar", t, "resultbar");
-            Set(game, "bar", result.gameObject);
-            var fill = Image("BarFill", result.transform, "barfill");
-            fill.type = UnityEngine.UI.Image.Type.Filled;
-            Set(game, "barFill", fill);
-            Set(game, "smile", Image("Smile", t, "smile", 0, 250).gameObject);
-            Set(game, "sad", Image("Sad", t, "sad", 0, 250).gameObject);
-            Set(game, "replayButton", Button("ReplayButton", t, null, -200, -250).gameObject);
-            Set(game, "continButton", Button("ContinueButton", t, "Continue", 200, -250).gameObject);
-            Set(game, "trueSounds", new[] { Clip("bravo") });
-            Set(game, "falseSounds", new[] { Clip("oops"), Clip("tryagain") });
-            foreach (var s in new[] { "lastFalseSound", "trueSound", "falseSound", "effectSound", "tutmaSes", "yapismaSes" }) Set(game, s, Clip(s, 0.3f));
-            game.hand = Image("Hand", t, "hand").gameObject;
-            Add<El>(game.hand);
+            GameBase(game, t);
+            foreach (var s in new[] { "tutmaSes", "yapismaSes" }) Set(game, s, Clip(s, 0.3f));
             return game;
         }
 

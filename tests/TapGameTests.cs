@@ -44,10 +44,10 @@ public class TapGameTests
                 app.Run("wait 3");
             }
             Assert.True(app.Has("Sad") && app.Has("ReplayButton") && app.Has("ContinueButton"));
-            Assert.Equal(0.875f, Image(app, "ScoreFill").fillAmount, 3);
+            Assert.Equal(0.875f, Image(app, "BarFill").fillAmount, 3);
             Assert.Equal(80, Coins);
             app.Tap("ReplayButton");
-            Assert.False(app.Has("Sad") || app.Has("ScoreBar") || app.Has("ReplayButton"));
+            Assert.False(app.Has("Sad") || app.Has("ResultBar") || app.Has("ReplayButton"));
             Assert.Equal(0f, app.Find("Game2Screen(Clone)").GetComponent<Game2Manager>().barFill.fillAmount);
             Assert.True(app.Has("The") && app.Has("can"));
         }
@@ -99,7 +99,7 @@ public class TapGameTests
                 app.Run("wait 3");
             }
             Assert.True(app.Has("Sad"));
-            Assert.Equal(0.667f, Image(app, "ScoreFill").fillAmount, 3);
+            Assert.Equal(0.667f, Image(app, "BarFill").fillAmount, 3);
             Assert.Equal(50, Coins);
             app.Tap("ContinueButton");
             Assert.False(app.Has("Game7Screen(Clone)"));
