@@ -67,7 +67,7 @@ public class ActivationTests
     [Fact]
     public void SavedKeyIsCheckedAtStartAndRefused()
     {
-        var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "app-test-" + System.Guid.NewGuid().ToString("N"));
+        var dir = TestApp.NewDataDir();
         SaveKey(dir, "ABCD-1234-EFGH");
         using (var app = new TestApp(dataDir: dir))
         {

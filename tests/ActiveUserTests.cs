@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Collections.Generic;
@@ -35,7 +34,6 @@ public class ActiveUserTests
             return http.PostAsync(app.App.Server.Url + "/App/AppPhp/" + endpoint, new FormUrlEncodedContent(new Dictionary<string, string> { { "LanguageField", "" }, { "LicenceKeyField", Key } })).Result.Content.ReadAsStringAsync().Result;
     }
 
-    private static string NewDir() { return Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N")); }
 
     [Fact]
     public void FirstActivationMakesTheUserActiveAndSyncsNewData()
@@ -71,7 +69,7 @@ public class ActiveUserTests
     [Fact]
     public void SavedKeyAcceptedAtStartLoadsTheUsersData()
     {
-        var dir = NewDir();
+        var dir = TestApp.NewDataDir();
         using (new TestApp(dataDir: dir)) Accept(101, 3);
         Func<bool> checking = () => ActivationManager.activationChecked != null && ActivationManager.activationChecked.GetInvocationList().Any(d => d.Target is ApplicationManager);
         using (var app = new TestApp(dataDir: dir, pauseWhen: checking, atPause: () =>

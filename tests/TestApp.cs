@@ -15,10 +15,12 @@ public sealed class TestApp : IDisposable
 
     public TestApp(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, bool offline = false, string dataDir = null, string serverData = null, bool noMicrophone = false, string server = null, Func<bool> pauseWhen = null, Action atPause = null)
     {
-        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
+        DataDir = dataDir ?? NewDataDir();
         App = Host.App.Start(new App.Options { Server = server, Platform = platform, Offline = offline, DataDir = DataDir, ServerDataDir = serverData, NoMicrophone = noMicrophone, PauseWhen = pauseWhen, AtPause = atPause });
     }
 
+    /// <summary>A fresh data folder, for a test that starts the app more than once over it.</summary>
+    public static string NewDataDir() { return Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N")); }
     public static T Get<T>(object target, string field) { return Build.Get<T>(target, field); }
     public string Show() { return Commands.Show(); }
     public bool Has(string path) { try { Commands.Find(path); return true; } catch (ArgumentException) { return false; } }

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal bool done, stopped, atEndOfFrame;
         internal int readyFrame;
-        internal float resumeTime;
         internal Func<bool> ready;
     }
 
