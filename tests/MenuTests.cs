@@ -38,6 +38,26 @@ public class MenuTests
     }
 
     [Fact]
+    public void ALevelLeftOnPage2ReopensOnPage1()
+    {
+        using (var app = new TestApp())
+        {
+            app.Tap("ActivationPanel(Clone)/CloseButton");
+            app.Tap("Words");
+            app.Tap("RightArrow1");
+            app.Run("wait 1");
+            app.Tap("BackButton1");
+            app.Tap("Words");
+            var screen = app.Show();
+            Assert.Contains("Hello [submenu1]", screen);
+            Assert.DoesNotContain("Extra [submenu1]", screen);
+            app.Tap("BackButton1");
+            app.Tap("Games");
+            Assert.Contains("Match (button)", app.Show());
+        }
+    }
+
+    [Fact]
     public void AFullLastPageLeavesNoEmptyPage()
     {
         using (var app = new TestApp())

@@ -97,7 +97,7 @@ namespace UnityEngine
             }
             var st = src.transform; var dt = go.transform;
             dt.localPosition = st.localPosition; dt.localScale = st.localScale; dt.localRotation = st.localRotation;
-            if (st is RectTransform sr && dt is RectTransform dr) { dr.offsetMin = sr.offsetMin; dr.offsetMax = sr.offsetMax; dr.sizeDelta = sr.sizeDelta; }
+            if (st is RectTransform sr && dt is RectTransform dr) { dr.stretch = sr.stretch; dr.sizeDelta = sr.sizeDelta; }
             foreach (var child in st.children)
             {
                 var cg = CloneTree(child.gameObject, map);

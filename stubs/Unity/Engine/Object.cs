@@ -301,10 +301,12 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
+        /// <summary>offsetMax - offsetMin: the offsets of a rect stretched over its parent, centred (pivot 0.5) as Unity places it.</summary>
+        internal Vector2 stretch;
+        public Vector2 offsetMin { get { return anchoredPosition - stretch * 0.5f; } set { var max = offsetMax; stretch = max - value; anchoredPosition = (value + max) * 0.5f; } }
+        public Vector2 offsetMax { get { return anchoredPosition + stretch * 0.5f; } set { var min = offsetMin; stretch = value - min; anchoredPosition = (min + value) * 0.5f; } }
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 anchoredPosition { get { return new Vector2(localPosition.x, localPosition.y); } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Rect rect { get { return new Rect(0, 0, sizeDelta.x + offsetMax.x - offsetMin.x, sizeDelta.y + offsetMax.y - offsetMin.y); } }
+        public Rect rect { get { return new Rect(0, 0, sizeDelta.x + stretch.x, sizeDelta.y + stretch.y); } }
     }
 }
