@@ -27,6 +27,19 @@ public class ActivationTests
     }
 
     [Fact]
+    public void WithTheServerGoneActivationShowsTheConnectionError()
+    {
+        using (var app = new TestApp())
+        {
+            app.App.Server.Stop();
+            app.Run("type KeyInput ABCD-1234-EFGH");
+            app.Tap("ActivateKeyButton");
+            Assert.Equal("Connection error. Please try again.", app.Text("ActivationText"));
+            Assert.True(app.Find("ActivateKeyButton").GetComponent<Button>().interactable);
+        }
+    }
+
+    [Fact]
     public void BlankKeySendsNothing()
     {
         using (var app = new TestApp())

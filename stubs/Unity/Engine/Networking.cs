@@ -28,7 +28,7 @@ namespace UnityEngine.Networking
     {
         internal byte[] bytes;
         public byte[] data { get { return bytes; } }
-        public string text { get { return bytes == null ? null : Encoding.UTF8.GetString(bytes); } }
+        public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
         internal virtual void Receive(byte[] body, bool success) { bytes = body; }
         public void Dispose() { }
     }
