@@ -32,6 +32,7 @@ namespace Host
                     Console.WriteLine("> " + line);
                     try { Console.Write(Commands.Run(line)); }
                     catch (Exception e) when (e is ArgumentException || e is FormatException) { Console.WriteLine(e.Message); }
+                    catch (Exception e) { Debug.LogException(e); }
                 }
             }
             return 0;

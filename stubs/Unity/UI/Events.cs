@@ -34,6 +34,13 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
 
+        /// <summary>A listener's exception is logged and the rest still run, as in Unity.</summary>
+        protected static void Call(Action listener)
+        {
+            try { listener(); }
+            catch (Exception e) { Player.Report(e); }
+        }
+
         protected void InvokePersistent(object[] dynamicArgs)
         {
             foreach (var call in m_PersistentCalls.ToList())
@@ -73,7 +80,7 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             InvokePersistent(new object[0]);
-            foreach (var c in calls.ToList()) c();
+            foreach (var c in calls.ToList()) Call(() => c());
         }
     }
 
@@ -87,7 +94,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
-            foreach (var c in calls.ToList()) c(arg0);
+            foreach (var c in calls.ToList()) Call(() => c(arg0));
         }
     }
 
@@ -100,7 +107,7 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
             InvokePersistent(new object[] { arg0, arg1, arg2 });
-            foreach (var c in calls.ToList()) c(arg0, arg1, arg2);
+            foreach (var c in calls.ToList()) Call(() => c(arg0, arg1, arg2));
         }
     }
 }
