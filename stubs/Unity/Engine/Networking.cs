@@ -122,6 +122,10 @@ namespace UnityEngine.Networking
                     if (File.Exists(path)) { body = File.ReadAllBytes(path); ok = true; result = Result.Success; responseCode = 200; }
                     else { result = Result.ConnectionError; error = "Cannot connect to destination host"; }
                 }
+                else if (Application.internetReachability == NetworkReachability.NotReachable)
+                {
+                    result = Result.ConnectionError; error = "Cannot resolve destination host";
+                }
                 else
                 {
                     var message = new HttpRequestMessage(new HttpMethod(method), target);
