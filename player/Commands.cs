@@ -136,22 +136,26 @@ namespace Host
             Up(go);
         }
 
-        /// <summary>Begin, drag over the target, drop on the target, end, as the EventSystem sends them.</summary>
+        /// <summary>Begin, drag over the target, drop on the target, end, as the EventSystem sends them:
+        /// only when the pressed object (or a parent) has a drag handler; else just the press and release.</summary>
         public static void Drag(GameObject from, GameObject to)
         {
             var data = Pointer(from);
-            var dragged = Handler<IBeginDragHandler>(from) as Component ?? Handler<IDragHandler>(from) as Component;
-            data.pointerDrag = dragged != null ? dragged.gameObject : from;
+            var dragged = Handler<IDragHandler>(from) as Component;
+            data.pointerDrag = dragged != null ? dragged.gameObject : null;
             UnityEngine.Input.MouseButton(true);
             UnityEngine.Player.Step(); // the press and the release fall in different frames, as in a real drag
-            Handler<IBeginDragHandler>(from)?.OnBeginDrag(data);
+            if (dragged != null) Handler<IBeginDragHandler>(from)?.OnBeginDrag(data);
             var target = (Vector2)to.transform.position;
             UnityEngine.Input.mousePosition = target;
             data.position = target;
-            Handler<IDragHandler>(from)?.OnDrag(data);
-            Handler<IDropHandler>(to)?.OnDrop(data);
+            if (dragged != null)
+            {
+                Handler<IDragHandler>(from).OnDrag(data);
+                Handler<IDropHandler>(to)?.OnDrop(data);
+            }
             UnityEngine.Input.MouseButton(false);
-            Handler<IEndDragHandler>(from)?.OnEndDrag(data);
+            if (dragged != null) Handler<IEndDragHandler>(from)?.OnEndDrag(data);
         }
 
         /// <summary>An InputField's text, a Slider's value or a Dropdown's index.</summary>
