@@ -169,11 +169,14 @@ namespace Host
             else go.GetComponent<InputField>().text = text;
         }
 
-        /// <summary>The visible active UI as an indented tree.</summary>
+        /// <summary>The visible active UI as an indented tree, then each sound playing anywhere.</summary>
         public static string Show()
         {
             var sb = new StringBuilder();
             foreach (var root in Roots().Where(g => g.activeInHierarchy)) Show(root.transform, 0, sb);
+            foreach (var root in Roots().Where(g => g.activeInHierarchy))
+                foreach (var audio in root.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying))
+                    sb.AppendLine("sound: " + audio.gameObject.name + " playing " + audio.lastPlayed?.name + " " + audio.lastPlayed?.length.ToString("0.0", CultureInfo.InvariantCulture) + "s");
             return sb.ToString();
         }
 
@@ -203,8 +206,6 @@ namespace Host
             if (dropdown != null) line.Append(" dropdown=" + dropdown.value + (dropdown.options.Count > dropdown.value ? " " + dropdown.options[dropdown.value].text : ""));
             var input = go.GetComponent<InputField>();
             if (input != null) line.Append(" input=\"" + input.text + "\"" + (input.interactable ? "" : " not interactable"));
-            var audio = go.GetComponent<AudioSource>();
-            if (audio != null && audio.isPlaying) line.Append(" playing " + audio.lastPlayed?.name + " " + audio.lastPlayed?.length.ToString("0.0", CultureInfo.InvariantCulture) + "s");
             var pdf = go.GetComponent<Paroxe.PdfRenderer.PDFViewer>();
             if (pdf != null) line.Append(" pdf=" + pdf.FileURL);
             var behaviours = go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly.GetName().Name == "Assembly-CSharp").Select(c => c.GetType().Name).ToList();
@@ -225,17 +226,25 @@ namespace Host
             var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return "";
             string Arg(int i) => words.Length > i ? words[i] : throw new ArgumentException("usage: " + words[0] + " needs more arguments");
+            // The text as typed after the first skip words and one space, spaces kept.
+            string Typed(int skip)
+            {
+                var rest = line;
+                for (int k = 0; k < skip; k++) { rest = rest.TrimStart(); int s = rest.IndexOf(' '); rest = s < 0 ? "" : rest.Substring(s + 1); }
+                return rest;
+            }
             switch (words[0])
             {
                 case "tap": Tap(Find(line.Trim().Substring(4).Trim())); break;
                 case "hold": Hold(Find(Arg(1)), float.Parse(Arg(2), CultureInfo.InvariantCulture)); break;
-                case "type": Type(Find(Arg(1)), words.Length > 2 ? words[2] : ""); break;
+                case "type": Type(Find(Arg(1)), Typed(2)); break;
+                case "copy": GUIUtility.systemCopyBuffer = Typed(1); break;
                 case "drag": Drag(Find(Arg(1)), Find(Arg(2))); break;
                 case "key": UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg(1), true)); break;
                 case "wait": UnityEngine.Player.Run(float.Parse(Arg(1), CultureInfo.InvariantCulture)); break;
                 case "show": return Show();
                 case "quit": Application.Quit(); return "";
-                default: throw new ArgumentException("unknown command " + words[0] + " (tap, hold, type, drag, key, wait, show, quit)");
+                default: throw new ArgumentException("unknown command " + words[0] + " (tap, hold, type, copy, drag, key, wait, show, quit)");
             }
             UnityEngine.Player.Settle();
             return "";

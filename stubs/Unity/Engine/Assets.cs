@@ -101,7 +101,7 @@ namespace UnityEngine
             {
                 var buffer = new float[reader.TotalSamples * reader.Channels];
                 int read = reader.ReadSamples(buffer, 0, buffer.Length);
-                var clip = Create("", (int)reader.TotalSamples, reader.Channels, reader.SampleRate, false);
+                var clip = Create(reader.Tags.Title ?? "", (int)reader.TotalSamples, reader.Channels, reader.SampleRate, false);
                 clip.SetData(buffer.Take(read).ToArray(), 0);
                 return clip;
             }

@@ -57,7 +57,7 @@ namespace UnityEngine.Networking
             var bytes = www.downloadHandler.data;
             if (bytes == null) return null;
             var clip = AudioClip.FromOgg(bytes);
-            clip.name = Path.GetFileNameWithoutExtension(new Uri(www.url).LocalPath);
+            if (clip.name == "") clip.name = Path.GetFileNameWithoutExtension(new Uri(www.url).LocalPath);
             return clip;
         }
     }
