@@ -25,6 +25,7 @@ namespace Host
         private void GameBase(BaseLesson g, Transform t)
         {
             g.youtubePanelPrefab = VideoPanelPrefab;
+            g.objectPanelHomeButton = Button("HomeButton", t, null, -860, 470).gameObject;
             g.hand = Add<El>(Image("Hand", t, "hand").gameObject).gameObject;
             var bar = Image("ResultBar", t, "bar");
             Set(g, "bar", bar.gameObject);
