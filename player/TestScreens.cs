@@ -17,6 +17,7 @@ namespace Host
             var questions = Go("QuestionsPanel", root.transform);
             test.questionsPanel = questions;
             test.questionTitle = Text("QuestionTitle", questions.transform, "Question", 0, 470);
+            Add<I2.Loc.Localize>(test.questionTitle.gameObject).Term = "Question {[QuestionId]}";
             test.objectImage = Image("QuestionImage", questions.transform, null, 0, 150).gameObject;
             var optionSprite = Sprite("option");
             test.options = new GameObject[4];

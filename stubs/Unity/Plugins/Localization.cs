@@ -1,6 +1,7 @@
-// Stand-in for the I2 Localization plug-in (current language, global parameter providers) and the
-// TextMesh Pro namespace the scripts import.
+// Stand-in for the I2 Localization plug-in (current language, global parameter providers, a Text's
+// Localize component) and the TextMesh Pro namespace the scripts import.
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace I2.Loc
@@ -19,6 +20,22 @@ namespace I2.Loc
                 if (!string.IsNullOrEmpty(v)) return v;
             }
             return null;
+        }
+    }
+
+    /// <summary>
+    /// Localizes the Text on its object: the term (here its own translation) with each {[Name]}
+    /// filled from the global parameters, kept current every frame.
+    /// </summary>
+    public class Localize : MonoBehaviour
+    {
+        public string Term;
+
+        void Update()
+        {
+            var text = GetComponent<UnityEngine.UI.Text>();
+            if (text != null && Term != null)
+                text.text = Regex.Replace(Term, @"\{\[(\w+)\]\}", m => LocalizationManager.GetTranslationParameter(m.Groups[1].Value) ?? m.Value);
         }
     }
 
