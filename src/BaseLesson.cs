@@ -2410,7 +2410,11 @@ public class BaseLesson : MonoBehaviour
         else
         {
             yield return StartCoroutine(LoadContent());
-            StartCoroutine(IShowContent());
+            // LoadContent shows the BasicStories types itself.
+            if (kalip != CaltarelConstants.LessonType.BasicStories && kalip != CaltarelConstants.LessonType.BasicStoriesText)
+            {
+                StartCoroutine(IShowContent());
+            }
         }
     }
     /// <summary>

@@ -74,6 +74,18 @@ public class LessonTests
     }
 
     [Fact]
+    public void BasicStoryShowsEachPageOnceAndIsDoneOnlyAtItsLastPage()
+    {
+        using (var app = new TestApp())
+        {
+            Start(app, "Animals,Farm,Farm story", "Read the story.");
+            var saved = new System.Collections.Generic.List<float> { TestApp.Progress };
+            for (int i = 0; i < 2; i++) { app.Tap("ListenOrNextButton"); saved.Add(TestApp.Progress); }
+            Assert.Equal(new[] { 1 / 3f, 2 / 3f, 1f }, saved);
+        }
+    }
+
+    [Fact]
     public void WindowMenuGoesNextAndBack()
     {
         using (var app = new TestApp())

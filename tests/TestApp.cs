@@ -29,6 +29,8 @@ public sealed class TestApp : IDisposable
     public void Tap(string path) { Commands.Run("tap " + path); }
     public string Text(string path) { return Find(path).GetComponent<UnityEngine.UI.Text>().text; }
     public string Message { get { return Text("MessagePanel(Clone)/MessageText"); } }
+    /// <summary>The progress saved for the lesson open from the menu.</summary>
+    public static float Progress { get { var m = MenuManager.Instance; return PlayerPrefs.GetFloat("LessonPercentage:" + m.kategoriid + m.menuid + m.altmenuid + m.enaltmenuid); } }
 
     public void Dispose()
     {
