@@ -189,6 +189,7 @@ public class Game1Manager : BaseLesson
             }
             else
             {
+                questions[counter1].GetComponent<SoruPrefab>().resim.GetComponent<Image>().sprite = null;
                 questions[counter1].GetComponent<SoruPrefab>().yazi.GetComponent<Text>().text = Singleton<LanguageManager>.Instance.CheckRTL(objects[randomQuestionsList[i]].resimyazi);
                 questions[counter1].GetComponent<SoruPrefab>().yazi.SetActive(true);
             }
@@ -208,7 +209,8 @@ public class Game1Manager : BaseLesson
         total += 3;
         PlayGameSound(planeSound);
         plane.GetComponent<Animator>().SetBool("uc", true);
-        CalculatePercentage(objects.Count);
+        // Progress counts one per round of three, so a full play reaches 1.
+        CalculatePercentage(objects.Count / 3);
     }
 
     /// <summary>

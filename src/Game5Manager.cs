@@ -191,6 +191,7 @@ public class Game5Manager : BaseLesson
             }
             else
             {
+                game5Question.resim.GetComponent<Image>().sprite = null;
                 game5Question.yazi.GetComponent<Text>().text = Singleton<LanguageManager>.Instance.CheckRTL(objects[currentOrder].resimyazi);
                 game5Question.yazi.SetActive(true);
             }

@@ -204,9 +204,8 @@ public class Game6Manager : BaseLesson
         plane.GetComponent<Animator>().SetBool("uc", true);
         #endregion
 
-        // Progress uses objects.Count, which is all loaded items, including any that are never
-        // asked.
-        CalculatePercentage(objects.Count);
+        // Progress counts one per round of three, so a full play reaches 1.
+        CalculatePercentage(objects.Count / 3);
     }
     void CheckGameEnd(bool isTrueSlot, GameObject sorunesne, GameObject cevapyazi)
     {

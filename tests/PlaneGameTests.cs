@@ -36,6 +36,7 @@ public class PlaneGameTests
         {
             Open(app, "Match");
             Assert.True(app.Has("Game1Screen(Clone)/Hand"));
+            Assert.Equal(0.5f, TestApp.Progress);
             Drop(app, 1);
             Drop(app, 2, false);
             Drop(app, 2);
@@ -43,6 +44,7 @@ public class PlaneGameTests
             app.Run("wait 3");
             Assert.False(app.Has("ResultBar"));
             Assert.NotEqual("", app.Text("Card1/Text"));
+            Assert.Equal(1f, TestApp.Progress);
             Round(app);
             Assert.Contains("BarFill [fill] fill=0.83", app.Show());
             Assert.True(app.Has("Sad") && !app.Has("Smile"));
