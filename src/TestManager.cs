@@ -317,16 +317,14 @@ public class TestManager : BaseLesson
         questionsPanel.SetActive(false);
         resultsPanel.SetActive(true);
 
-        // Every question correct shows a celebration effect; the 50 coin bonus is paid on the first
-        // check only, like the score coins below.
+        // Every question correct earns a 50 coin bonus plus a celebration effect.
         if (trueCount == questionsCount)
         {
             var effect = Instantiate(soundManager.effect1);
             effect.transform.SetParent(transform);
             effect.transform.position = new Vector3(0, 0, 5f);
 
-            if (isCheckButtonClicked == false)
-                CoinManager.Instance.SaveBonusCoin(50);
+            CoinManager.Instance.SaveBonusCoin(50);
         }
 
         // The score coins are given once per TestManager instance, even if the test is restarted

@@ -71,7 +71,7 @@ public class TestPdfPlusTests
     }
 
     [Fact]
-    public void ActiveUserIsPaidOnceForAPerfectTest()
+    public void ActiveUserIsPaidTheScoreOnceAndTheBonusAtEveryPerfectCheck()
     {
         using (var app = new TestApp())
         {
@@ -85,7 +85,7 @@ public class TestPdfPlusTests
                 }
                 app.Tap("CheckButton");
                 Assert.Equal("10", app.Text("TrueText"));
-                Assert.Equal(150, Singleton<CoinManager>.Instance.GetCoin());
+                Assert.Equal(150 + 50 * round, Singleton<CoinManager>.Instance.GetCoin());
                 app.Tap("ReviewButton");
                 app.Tap("RestartButton");
             }
