@@ -12,26 +12,10 @@ using Xunit;
 /// </summary>
 public class ActiveUserTests
 {
-    private const string Key = "TEST-KEY-1";
-
-    /// <summary>What ActivationPanel does with a "KAYDEDILDI,school,level" reply, then its event.</summary>
-    private static void Accept(int school, int level, bool deviceChanged = false)
-    {
-        PlayerPrefs.SetString(CaltarelConstants.LicenceKeyPrefs, Key);
-        PlayerPrefs.SetInt(CaltarelConstants.UserSchoolPrefs, school);
-        PlayerPrefs.SetInt(CaltarelConstants.UserLevelPrefs, level);
-        var app = Singleton<ApplicationManager>.Instance;
-        app.licencekey = Key;
-        app.schoolID = school;
-        app.gradeLevel = level;
-        ActivationPanel.applicationActivated?.Invoke(deviceChanged);
-        UnityEngine.Player.Settle();
-    }
-
-    private static string Post(TestApp app, string endpoint)
+    private static string Post(TestApp app, string endpoint, string userData = "")
     {
         using (var http = new HttpClient())
-            return http.PostAsync(app.App.Server.Url + "/App/AppPhp/" + endpoint, new FormUrlEncodedContent(new Dictionary<string, string> { { "LanguageField", "" }, { "LicenceKeyField", Key } })).Result.Content.ReadAsStringAsync().Result;
+            return http.PostAsync(app.App.Server.Url + "/App/AppPhp/" + endpoint, new FormUrlEncodedContent(new Dictionary<string, string> { { "LanguageField", "" }, { "LicenceKeyField", TestApp.Key }, { "UserDataField", userData } })).Result.Content.ReadAsStringAsync().Result;
     }
 
 
@@ -40,14 +24,15 @@ public class ActiveUserTests
     {
         using (var app = new TestApp())
         {
-            Accept(101, 2);
+            Post(app, "AddUserContent.php", "{\"list\":[{\"kategori_id\":1,\"menu_id\":1,\"sure\":30}]}");
+            TestApp.Accept(101, 2);
             var manager = Singleton<ApplicationManager>.Instance;
             Assert.Equal(CaltarelConstants.UserType.Active, manager.userType);
             Assert.Equal(101, manager.schoolID);
             Assert.False(app.Has("ActivationPanel(Clone)") || app.Has("ActivateButton") || app.Has("HiddenActivationButton"));
             Assert.Equal("0", app.Text("CoinText"));
-            Assert.Equal(Key, Singleton<DataManager>.Instance.userData.userId);
-            Assert.Contains(Key, PlayerPrefs.GetString(CaltarelConstants.UserDataPrefs));
+            Assert.Equal(TestApp.Key, Singleton<DataManager>.Instance.userData.userId);
+            Assert.Contains(TestApp.Key, PlayerPrefs.GetString(CaltarelConstants.UserDataPrefs));
             Assert.Equal("{\"list\":[]}", Post(app, "GetUserContent.php"));
         }
     }
@@ -57,10 +42,9 @@ public class ActiveUserTests
     {
         using (var app = new TestApp())
         {
-            Accept(101, 2);
-            using (var http = new HttpClient())
-                http.PostAsync(app.App.Server.Url + "/App/AppPhp/AddUserContent.php", new FormUrlEncodedContent(new Dictionary<string, string> { { "LanguageField", "" }, { "LicenceKeyField", Key }, { "UserDataField", "{\"list\":[{\"kategori_id\":1,\"menu_id\":1,\"sure\":30}]}" } })).Wait();
-            Accept(101, 2, deviceChanged: true);
+            TestApp.Accept(101, 2);
+            Post(app, "AddUserContent.php", "{\"list\":[{\"kategori_id\":1,\"menu_id\":1,\"sure\":30}]}");
+            TestApp.Accept(101, 2, deviceChanged: true);
             var list = Singleton<DataManager>.Instance.userData.userContent.list;
             Assert.Equal(30, Assert.Single(list).sure);
         }
@@ -70,7 +54,7 @@ public class ActiveUserTests
     public void SavedKeyAcceptedAtStartLoadsTheUsersData()
     {
         var dir = TestApp.NewDataDir();
-        using (new TestApp(dataDir: dir)) Accept(101, 3);
+        using (new TestApp(dataDir: dir)) TestApp.Accept(101, 3);
         Func<bool> checking = () => ActivationManager.activationChecked != null && ActivationManager.activationChecked.GetInvocationList().Any(d => d.Target is ApplicationManager);
         using (var app = new TestApp(dataDir: dir, pauseWhen: checking, atPause: () =>
         {
@@ -82,7 +66,7 @@ public class ActiveUserTests
             var manager = Singleton<ApplicationManager>.Instance;
             Assert.Equal(CaltarelConstants.UserType.Active, manager.userType);
             Assert.Equal(3, manager.gradeLevel);
-            Assert.Equal(Key, Singleton<DataManager>.Instance.userData.userId);
+            Assert.Equal(TestApp.Key, Singleton<DataManager>.Instance.userData.userId);
             Assert.True(app.Has("CoinDisplay"));
             Assert.False(app.Has("MessagePanel(Clone)") || app.Has("ActivateButton"));
         }
@@ -91,9 +75,7 @@ public class ActiveUserTests
     /// <summary>Opens a lesson, accepting the key check it makes on the way, and plays it to the end.</summary>
     private static void FinishLesson(TestApp app, string name)
     {
-        Host.Commands.Tap(app.Find(name));
-        ActivationManager.activationChecked.Invoke();
-        UnityEngine.Player.Settle();
+        app.OpenLesson(name);
         app.Run("wait 1");
         if (app.Has("LetStartsButton")) app.Tap("LetStartsButton");
         for (int i = 0; i < 20 && !app.Has("EndButton"); i++) app.Tap("ListenOrNextButton");
@@ -106,7 +88,7 @@ public class ActiveUserTests
     {
         using (var app = new TestApp())
         {
-            Accept(101, 1);
+            TestApp.Accept(101, 1);
             app.Tap("Words");
             FinishLesson(app, "Colours");
             Assert.Equal(100, Singleton<CoinManager>.Instance.GetCoin());
@@ -126,7 +108,7 @@ public class ActiveUserTests
     {
         using (var app = new TestApp())
         {
-            Accept(101, 1);
+            TestApp.Accept(101, 1);
             app.Tap("Words");
             app.Tap("Animals");
             app.Tap("Pets");
@@ -148,11 +130,11 @@ public class ActiveUserTests
         using (var app = new TestApp())
         {
             app.Tap("ActivationPanel(Clone)/CloseButton");
-            Accept(101, 0);
+            TestApp.Accept(101, 0);
             app.Tap("Words");
             Assert.Equal(1, app.Find("Extra").GetComponent<MenuButton>().kilitli);
             app.Tap("BackButton1");
-            Accept(101, 1);
+            TestApp.Accept(101, 1);
             app.Tap("Words");
             Assert.Equal(0, app.Find("Extra").GetComponent<MenuButton>().kilitli);
         }
@@ -164,7 +146,7 @@ public class ActiveUserTests
         using (var app = new TestApp())
         {
             app.Tap("ActivationPanel(Clone)/CloseButton");
-            Accept(102, 1);
+            TestApp.Accept(102, 1);
             app.Tap("Words");
             Assert.Equal(0, app.Find("Hello").GetComponent<MenuButton>().kilitli);
             Assert.Equal(1, app.Find("Colours").GetComponent<MenuButton>().kilitli);
@@ -177,10 +159,10 @@ public class ActiveUserTests
     {
         using (var app = new TestApp())
         {
-            Accept(101, 2);
+            TestApp.Accept(101, 2);
             app.Tap("ExitButton");
             for (int i = 0; i < 100 && UnityEngine.Player.Busy; i++) System.Threading.Thread.Sleep(20);
-            Assert.Contains("\"sure\"", Assert.Single(app.App.Server.Sessions(Key)));
+            Assert.Contains("\"sure\"", Assert.Single(app.App.Server.Sessions(TestApp.Key)));
         }
     }
 

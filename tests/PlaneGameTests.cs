@@ -10,7 +10,8 @@ public class PlaneGameTests
     {
         if (app.Has("ActivationPanel(Clone)")) app.Tap("ActivationPanel(Clone)/CloseButton");
         app.Tap("Games");
-        foreach (var menu in menus) app.Tap(menu);
+        foreach (var menu in menus.Take(menus.Length - 1)) app.Tap(menu);
+        app.OpenLesson(menus.Last());
         app.Run("wait 4");
     }
 
@@ -66,7 +67,7 @@ public class PlaneGameTests
     {
         using (var app = new TestApp())
         {
-            ActivationPanel.applicationActivated(false);
+            TestApp.Accept();
             Open(app, "More games", "Drag");
             var speech = Singleton<SoundManager>.Instance.speakSoundSource;
             app.Tap("Sound2");

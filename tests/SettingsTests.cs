@@ -8,7 +8,7 @@ public class SettingsTests
     private static string Open(TestApp app)
     {
         if (app.Has("ActivationPanel(Clone)")) app.Tap("ActivationPanel(Clone)/CloseButton");
-        Singleton<ApplicationManager>.Instance.userType = CaltarelConstants.UserType.Active;
+        if (Singleton<ApplicationManager>.Instance.userType != CaltarelConstants.UserType.Active) TestApp.Accept();
         app.Tap("SettingsButton");
         var screen = app.Show();
         return screen.Substring(screen.IndexOf("SettingsPanel(Clone)"));

@@ -8,8 +8,9 @@ public class TapGameTests
     private static void Open(TestApp app, params string[] menus)
     {
         app.Tap("ActivationPanel(Clone)/CloseButton");
-        ActivationPanel.applicationActivated(false);
-        foreach (var m in menus) app.Tap(m);
+        TestApp.Accept();
+        foreach (var m in menus.Take(menus.Length - 1)) app.Tap(m);
+        app.OpenLesson(menus.Last());
         app.Run("wait 1");
     }
 

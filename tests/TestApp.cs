@@ -29,6 +29,33 @@ public sealed class TestApp : IDisposable
     public void Tap(string path) { Commands.Run("tap " + path); }
     public string Text(string path) { return Find(path).GetComponent<UnityEngine.UI.Text>().text; }
     public string Message { get { return Text("MessagePanel(Clone)/MessageText"); } }
+    public const string Key = "TEST-KEY-1";
+
+    /// <summary>
+    /// An Active user as a passed licence check leaves one (the licence server always refuses):
+    /// what ActivationPanel does with a "KAYDEDILDI,school,level" reply, then its event.
+    /// </summary>
+    public static void Accept(int school = 101, int level = 1, bool deviceChanged = false)
+    {
+        PlayerPrefs.SetString(CaltarelConstants.LicenceKeyPrefs, Key);
+        PlayerPrefs.SetInt(CaltarelConstants.UserSchoolPrefs, school);
+        PlayerPrefs.SetInt(CaltarelConstants.UserLevelPrefs, level);
+        var app = Singleton<ApplicationManager>.Instance;
+        app.licencekey = Key;
+        app.schoolID = school;
+        app.gradeLevel = level;
+        ActivationPanel.applicationActivated?.Invoke(deviceChanged);
+        UnityEngine.Player.Settle();
+    }
+
+    /// <summary>Taps a lesson's item; for a user with a key, accepts the licence re-check made on the way.</summary>
+    public void OpenLesson(string name)
+    {
+        Commands.Tap(Find(name));
+        if (!string.IsNullOrEmpty(Singleton<ApplicationManager>.Instance.licencekey)) ActivationManager.activationChecked.Invoke();
+        UnityEngine.Player.Settle();
+    }
+
     /// <summary>The progress saved for the lesson open from the menu.</summary>
     public static float Progress { get { var m = MenuManager.Instance; return PlayerPrefs.GetFloat("LessonPercentage:" + m.kategoriid + m.menuid + m.altmenuid + m.enaltmenuid); } }
 

@@ -10,14 +10,14 @@ public class TestPdfPlusTests
     private static void More(TestApp app, bool active = false)
     {
         app.Tap("ActivationPanel(Clone)/CloseButton");
-        if (active) ActivationPanel.applicationActivated(false);
+        if (active) TestApp.Accept();
         app.Tap("More");
     }
 
     private static TestManager OpenTest(TestApp app, bool active = false)
     {
         More(app, active);
-        app.Tap("Test");
+        app.OpenLesson("Test");
         return app.Find("TestScreen(Clone)").GetComponent<TestManager>();
     }
 
@@ -123,7 +123,7 @@ public class TestPdfPlusTests
             More(app, true);
             for (int i = 0; i < 2; i++)
             {
-                app.Tap("Book");
+                app.OpenLesson("Book");
                 var url = CaltarelConstants.dataLink + "/pdf/lesson1.pdf";
                 Assert.Contains("pdf=" + url, app.Show());
                 Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);

@@ -80,8 +80,9 @@ public class WordGameTests
         using (var app = new TestApp())
         {
             app.Tap("ActivationPanel(Clone)/CloseButton");
-            ActivationPanel.applicationActivated(false);
-            foreach (var m in new[] { "Games", "More games", "RightArrow2", "Yes or no" }) app.Tap(m);
+            TestApp.Accept();
+            foreach (var m in new[] { "Games", "More games", "RightArrow2" }) app.Tap(m);
+            app.OpenLesson("Yes or no");
             app.Run("wait 2");
             app.Tap(Answer(app)[0] + "Button");
             app.Run("wait 2");
