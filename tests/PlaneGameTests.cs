@@ -10,8 +10,7 @@ public class PlaneGameTests
     {
         if (app.Has("ActivationPanel(Clone)")) app.Tap("ActivationPanel(Clone)/CloseButton");
         app.Tap("Games");
-        foreach (var menu in menus.Take(menus.Length - 1)) app.Tap(menu);
-        app.OpenLesson(menus.Last());
+        app.OpenLesson(menus);
         app.Run("wait 4");
     }
 

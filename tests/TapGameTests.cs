@@ -9,8 +9,7 @@ public class TapGameTests
     {
         app.Tap("ActivationPanel(Clone)/CloseButton");
         TestApp.Accept();
-        foreach (var m in menus.Take(menus.Length - 1)) app.Tap(m);
-        app.OpenLesson(menus.Last());
+        app.OpenLesson(menus);
         app.Run("wait 1");
     }
 

@@ -48,10 +48,11 @@ public sealed class TestApp : IDisposable
         UnityEngine.Player.Settle();
     }
 
-    /// <summary>Taps a lesson's item; for a user with a key, accepts the licence re-check made on the way.</summary>
-    public void OpenLesson(string name)
+    /// <summary>Taps the menus, then the lesson's item; for a user with a key, accepts the licence re-check made on the way.</summary>
+    public void OpenLesson(params string[] path)
     {
-        Commands.Tap(Find(name));
+        foreach (var menu in path.Take(path.Length - 1)) Tap(menu);
+        Commands.Tap(Find(path.Last()));
         if (!string.IsNullOrEmpty(Singleton<ApplicationManager>.Instance.licencekey)) ActivationManager.activationChecked.Invoke();
         UnityEngine.Player.Settle();
     }

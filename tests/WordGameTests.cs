@@ -81,8 +81,7 @@ public class WordGameTests
         {
             app.Tap("ActivationPanel(Clone)/CloseButton");
             TestApp.Accept();
-            foreach (var m in new[] { "Games", "More games", "RightArrow2" }) app.Tap(m);
-            app.OpenLesson("Yes or no");
+            app.OpenLesson("Games", "More games", "RightArrow2", "Yes or no");
             app.Run("wait 2");
             app.Tap(Answer(app)[0] + "Button");
             app.Run("wait 2");
