@@ -151,7 +151,7 @@ namespace Host
             data.position = target;
             if (dragged != null)
             {
-                Handler<IDragHandler>(from).OnDrag(data);
+                ((IDragHandler)dragged).OnDrag(data);
                 Handler<IDropHandler>(to)?.OnDrop(data);
             }
             UnityEngine.Input.MouseButton(false);
