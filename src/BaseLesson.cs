@@ -815,6 +815,7 @@ public class BaseLesson : MonoBehaviour
         ChangeMenuVisibility(hand, true);
         yield return new WaitForSeconds(0.3f);
         ChangeMenuVisibility(hand, false);
+        yield return new WaitForSeconds(0.3f);
         ChangeMenuVisibility(hand, true);
         yield return new WaitForSeconds(0.3f);
         ChangeMenuVisibility(hand, false);

@@ -18,13 +18,14 @@ public class El : MonoBehaviour
     {
 
         gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(YumusakHareket(gameObject.transform.position, poz, sure));
 
     }
 
     /// <summary>
     /// Each pass starts a new coroutine from baslangicpoz, so the hint loops while the object stays
-    /// active; SetActive(false) stops it.
+    /// active; SetActive(false) or a new target stops it.
     /// </summary>
     IEnumerator YumusakHareket(Vector3 basPoz, Vector3 sonPoz, float sure)
     {

@@ -13,8 +13,9 @@ public class MoveSmooth : MonoBehaviour
     public void MoveTarget(Vector3 poz)
     {
        
-        // Starts from the current position, so a call made mid-move eases on from wherever the
-        // object is now.
+        // Starts from the current position, so a call made mid-move stops the old move and eases on
+        // from wherever the object is now.
+        StopAllCoroutines();
         StartCoroutine(MoveSmootly(transform.position, poz, time));
     }
     IEnumerator MoveSmootly(Vector3 basPoz, Vector3 sonPoz, float sure)

@@ -32,7 +32,7 @@ public class Slote2 : MonoBehaviour, IDropHandler
         {
             isTrueSlot = false;
         }
-        // This throws if no handler is attached, as happens while the manager is disabled.
-        droppedEvent.Invoke(isTrueSlot);
+        // Nobody hears the result while no manager is attached.
+        droppedEvent?.Invoke(isTrueSlot);
     }
 }
