@@ -150,11 +150,11 @@ public class Game1Manager : BaseLesson
                 ImageText = ContentList[rastgeleListe[i]].resim;
             }
 
-            // Recorded audio is used only when AI speech is off; with it on, TextSound keeps its
-            // previous value.
+            // Recorded audio is used only when AI speech is off; an item without it keeps no clip
+            // from the item before.
+            TextSound = null;
             if (!string.IsNullOrEmpty(ContentList[rastgeleListe[i]].ses) && !settingsManager.aISounds)
             {
-                TextSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[rastgeleListe[i]].ses, this, (AudioClip TextSound) =>
                 {
                     this.TextSound = TextSound;

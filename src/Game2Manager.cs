@@ -135,9 +135,9 @@ public class Game2Manager : BaseLesson
             }
 
             //SES
+            TextSound = null;
             if (!string.IsNullOrEmpty(ContentList[rastgeleListe[i]].ses) && !settingsManager.aISounds)
             {
-                TextSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[rastgeleListe[i]].ses, this, (AudioClip v) => { TextSound = v; });
                 yield return new WaitWhile(() => TextSound == null);
             }

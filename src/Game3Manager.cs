@@ -145,19 +145,19 @@ public class Game3Manager : BaseLesson
             }
 
             //Soru Ses Yükleme
+            // The clip is cleared first, so an item without a sound keeps none of the item
+            // before, and the wait ends only when this question's sound has loaded.
+            QuestionSound = null;
             if (!string.IsNullOrEmpty(ContentList[j].soruses) && !settingsManager.aISounds)
             {
-                // The clip is cleared first so the wait ends only when this question's sound has
-                // loaded.
-                QuestionSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[j].soruses, this, (v) => QuestionSound = v);
                 yield return new WaitWhile(() => QuestionSound == null);
             }
 
             //Cevap Ses Yükleme
+            AnswerSound = null;
             if (!string.IsNullOrEmpty(ContentList[j].cevapses) && !settingsManager.aISounds)
             {
-                AnswerSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[j].cevapses, this, (v) => AnswerSound = v);
                 yield return new WaitWhile(() => AnswerSound == null);
             }

@@ -219,17 +219,17 @@ public class Game4Manager : BaseLesson
             }
 
             // With AI sounds on, no clips load and SPK speaks the text instead.
+            QuestionSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].ses) && !settingsManager.aISounds)
             {
-                QuestionSound = null;
                 Helpers.LoadFile(folderName, ContentList[randomQuestionsList[counter]].ses,
                     this, (AudioClip v) => { QuestionSound = v; });
                 yield return new WaitWhile(() => QuestionSound == null);
             }
 
+            AnswerSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].ses) && !settingsManager.aISounds)
             {
-                AnswerSound = null;
                 Helpers.LoadFile(folderName, ContentList[randomQuestionsList[counter]].ses,
                     this, (AudioClip v) => { AnswerSound = v; });
                 yield return new WaitWhile(() => AnswerSound == null);
@@ -252,17 +252,17 @@ public class Game4Manager : BaseLesson
                 Diger = languageManager.CheckRTL(ContentList[randomQuestionsList[counter]].diger);
             }
 
+            QuestionSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].soruses) && !settingsManager.aISounds)
             {
-                QuestionSound = null;
                 Helpers.LoadFile(folderName, ContentList[randomQuestionsList[counter]].soruses,
                     this, (AudioClip v) => { QuestionSound = v; });
                 yield return new WaitWhile(() => QuestionSound == null);
             }
 
+            AnswerSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].cevapses) && !settingsManager.aISounds)
             {
-                AnswerSound = null;
                 Helpers.LoadFile(folderName, ContentList[randomQuestionsList[counter]].cevapses,
                     this, (AudioClip v) => { AnswerSound = v; });
                 yield return new WaitWhile(() => AnswerSound == null);

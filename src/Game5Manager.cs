@@ -139,11 +139,11 @@ public class Game5Manager : BaseLesson
                 ImageText = ContentList[orderList[i]].resim;
             }
 
-            // When the clip is skipped, TextSound keeps its previous value, so an item without a
-            // sound file carries the last loaded clip.
+            // TextSound is cleared first, so an item without a sound file carries no clip from the
+            // item before.
+            TextSound = null;
             if (!string.IsNullOrEmpty(ContentList[orderList[i]].ses) && !settingsManager.aISounds)
             {
-                TextSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[orderList[i]].ses, this, v => TextSound = v);
                 yield return new WaitWhile(() => TextSound == null);
             }

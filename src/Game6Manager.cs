@@ -148,9 +148,9 @@ public class Game6Manager : BaseLesson
             }
 
             //---- Ses dosyası olmayabilir.
+            TextSound = null;
             if (!string.IsNullOrEmpty(ContentList[rastgeleListe[i]].ses) && !settingsManager.aISounds)
             {
-                TextSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[rastgeleListe[i]].ses, this, v => TextSound = v);
                 yield return new WaitWhile(() => TextSound == null);
             }

@@ -175,9 +175,9 @@ public class Game7Manager : BaseLesson
             }
 
             //TRY TO ASSIGN QUESSTION VOICE
+            QuestionSound = null;
             if (!string.IsNullOrEmpty(ContentList[i].soruses) && !settingsManager.aISounds)
             {
-                QuestionSound = null;
                 Helpers.LoadFile(folderName, ContentList[i].soruses, this, (AudioClip v) =>
                 {
                     QuestionSound = v;
@@ -187,9 +187,9 @@ public class Game7Manager : BaseLesson
             }
 
             //TRY TO ASSIGN ANSWER VOICE
+            AnswerSound = null;
             if (!string.IsNullOrEmpty(ContentList[i].cevapses) && !settingsManager.aISounds)
             {
-                AnswerSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[i].cevapses, this, (AudioClip v) =>
                 {
                     AnswerSound = v;

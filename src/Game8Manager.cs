@@ -166,11 +166,11 @@ public class Game8Manager : BaseLesson
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].metin)) Soru = languageManager.CheckRTL(ContentList[randomQuestionsList[counter]].metin.Trim());
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].metin)) Cevap = languageManager.CheckRTL(ContentList[randomQuestionsList[counter]].metin.Trim());
 
-            // When AI speech is on, no clip is loaded and the sound fields keep whatever they held
-            // before. Playback then goes through SPK with the text instead.
+            // When AI speech is on, no clip is loaded and the sound fields stay empty. Playback then
+            // goes through SPK with the text instead.
+            QuestionSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].ses) && !settingsManager.aISounds)
             {
-                QuestionSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[randomQuestionsList[counter]].ses, this, v =>
                 {
                     QuestionSound = v;
@@ -178,9 +178,9 @@ public class Game8Manager : BaseLesson
                 yield return new WaitWhile(() => !QuestionSound);
             }
 
+            AnswerSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].ses) && !settingsManager.aISounds)
             {
-                AnswerSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[randomQuestionsList[counter]].ses, this, v =>
                 {
                     AnswerSound = v;
@@ -193,9 +193,9 @@ public class Game8Manager : BaseLesson
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].soru)) Soru = languageManager.CheckRTL(ContentList[randomQuestionsList[counter]].soru.Trim());
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].cevap)) Cevap = languageManager.CheckRTL(ContentList[randomQuestionsList[counter]].cevap.Trim());
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].diger)) d = (languageManager.CheckRTL(ContentList[randomQuestionsList[counter]].diger));
+            QuestionSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].soruses) && !settingsManager.aISounds)
             {
-                QuestionSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[randomQuestionsList[counter]].soruses, this, v =>
                 {
                     QuestionSound = v;
@@ -203,9 +203,9 @@ public class Game8Manager : BaseLesson
                 yield return new WaitWhile(() => !QuestionSound);
             }
 
+            AnswerSound = null;
             if (!string.IsNullOrEmpty(ContentList[randomQuestionsList[counter]].cevapses) && !settingsManager.aISounds)
             {
-                AnswerSound = null;
                 Helpers.LoadFile<AudioClip>(folderName, ContentList[randomQuestionsList[counter]].cevapses, this, v =>
                 {
                     AnswerSound = v;

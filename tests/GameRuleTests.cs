@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Rules every game keeps: a row's own sounds.</summary>
+public class GameRuleTests
+{
+    /// <summary>A copy of the server data in which the game's rows keep their order and its last row is changed.</summary>
+    private static string Data(string bolum, Action<JObject> lastRow)
+    {
+        var dir = StartupTests.CopyServerData();
+        var infos = Path.Combine(dir, "infos.json");
+        var info = JArray.Parse(File.ReadAllText(infos));
+        info.Single(i => (string)i["bolum"] == bolum)["sirali"] = 1;
+        File.WriteAllText(infos, info.ToString());
+        foreach (var table in Directory.GetFiles(dir, "table*.json"))
+        {
+            var rows = JArray.Parse(File.ReadAllText(table));
+            var last = rows.LastOrDefault(r => (string)r["bolum"] == bolum);
+            if (last == null) continue;
+            lastRow((JObject)last);
+            File.WriteAllText(table, rows.ToString());
+        }
+        return dir;
+    }
+
+    private static BaseLesson Open(TestApp app, string path)
+    {
+        app.Tap("ActivationPanel(Clone)/CloseButton");
+        app.OpenLesson(("Games," + path).Split(','));
+        app.Run("wait 2");
+        return UnityEngine.Object.FindObjectOfType<BaseLesson>();
+    }
+
+    [Theory]
+    [InlineData("Match", "23", 0)]
+    [InlineData("Sentences", "24", 0)]
+    [InlineData("More games,Pick", "25", 0)]
+    [InlineData("More games,Build", "26", 1)]
+    [InlineData("More games,Choose", "27", 0)]
+    [InlineData("More games,Story words", "28", 1)]
+    [InlineData("More games,Drag", "29", 0)]
+    [InlineData("More games,Listen", "30", 0)]
+    [InlineData("More games,RightArrow2,Yes or no", "31", 1)]
+    public void ARowWithoutSoundsKeepsNoneOfTheRowBefore(string path, string bolum, int rounds)
+    {
+        var data = Data(bolum, row => { foreach (var f in new[] { "ses", "soruses", "cevapses" }) if (row[f] != null) row[f] = ""; });
+        using (var app = new TestApp(serverData: data))
+        {
+            var game = Open(app, path);
+            // The sentence games load a row a round; N moves on to the last one.
+            for (int r = 0; r < rounds; r++) { app.Run("key N"); app.Run("wait 5"); }
+            // The last row is loaded last, so the clips it was given stay in these fields.
+            foreach (var clip in new[] { "TextSound", "QuestionSound", "AnswerSound" })
+                Assert.Null(TestApp.Get<AudioClip>(game, clip));
+        }
+    }
+}
