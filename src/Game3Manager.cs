@@ -187,7 +187,7 @@ public class Game3Manager : BaseLesson
         ans = new List<string>();
 
         answersTexts[randomAnswersList[0]].text = languageManager.CheckRTL(objectList[randomQuestionsList[counter]].cevap);
-        ans.Add(languageManager.CheckRTL(objectList[randomQuestionsList[counter]].cevap));
+        ans.Add(objectList[randomQuestionsList[counter]].cevap);
 
         // Slot 0 is filled, so two more distinct answers are still needed.
         int i = 1;
@@ -374,7 +374,7 @@ public class Game3Manager : BaseLesson
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.N)) StartCoroutine(Dogru());
+        if (Input.GetKeyDown(KeyCode.N) && isClickable) StartCoroutine(Dogru());
     }
 
     IEnumerator OyunBitti()
@@ -386,6 +386,7 @@ public class Game3Manager : BaseLesson
         ChangeMenuVisibility(bar, true);
         ChangeMenuVisibility(questionText.gameObject, false);
         ChangeMenuVisibility(boardImage.gameObject, false);
+        ChangeMenuVisibility(imageText.gameObject, false);
         ChangeMenuVisibility(teacher, false);
         teacher.transform.localPosition = new Vector3(teacher.transform.localPosition.x - 200, teacher.transform.localPosition.y, teacher.transform.localPosition.z);
         for (int i = 0; i < answers.Length; i++)

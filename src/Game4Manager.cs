@@ -671,8 +671,9 @@ public class Game4Manager : BaseLesson
 
     void Update()
     {
-        // Keyboard shortcuts: N counts the round as correct and moves on, F takes one point away.
-        if (Input.GetKeyDown(KeyCode.N))
+        // Keyboard shortcuts: N counts the round on the board as correct and moves on, F takes one
+        // point away.
+        if (Input.GetKeyDown(KeyCode.N) && answerWordArray != null)
         {
             correct += 1;
             StartCoroutine(Sonraki());

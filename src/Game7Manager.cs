@@ -237,10 +237,9 @@ public class Game7Manager : BaseLesson
         answersSoundButtons[randomAnswersList[0]].GetComponent<Game7SoundData>().sound = objectList[randomQuestionsList[counter]].cevapses;
         answersSoundButtons[randomAnswersList[0]].GetComponent<Game7SoundData>().text = objectList[randomQuestionsList[counter]].cevap;
 
-        // The stored correct answer goes through CheckRTL while distractors are compared and
-        // stored raw, so for RTL text an entry equal to the correct answer may not match and can
-        // appear twice.
-        ans.Add(languageManager.CheckRTL(objectList[randomQuestionsList[counter]].cevap));
+        // Answers are stored raw, as the distractors are compared, so an entry equal to the
+        // correct answer is never shown twice.
+        ans.Add(objectList[randomQuestionsList[counter]].cevap);
 
         int i = 1;
         // Draws random entries until two answers differ from every text already in ans, so the
@@ -449,8 +448,8 @@ public class Game7Manager : BaseLesson
 
     private void Update()
     {
-        // Pressing N counts as a correct answer without a click.
-        if (Input.GetKeyDown(KeyCode.N))
+        // Pressing N counts as a correct answer without a click, while a click would be taken.
+        if (Input.GetKeyDown(KeyCode.N) && isClickable)
         {
             StartCoroutine(Dogru());
         }
@@ -467,6 +466,7 @@ public class Game7Manager : BaseLesson
         //HIDE QUESTIONS & ANSWERS
         ChangeMenuVisibility(questionText.gameObject, false);
         ChangeMenuVisibility(boardImage.gameObject, false);
+        ChangeMenuVisibility(imageText.gameObject, false);
         ChangeMenuVisibility(teacher, false);
         teacher.transform.localPosition = new Vector3(teacher.transform.localPosition.x - 200f, teacher.transform.localPosition.y, teacher.transform.localPosition.z);
         ChangeMenuVisibility(soundButton, false);

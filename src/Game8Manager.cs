@@ -439,7 +439,7 @@ public class Game8Manager : BaseLesson
             if(isTrueSlot)
             {
                 order++;
-                if (order== answerWordArray.Length)
+                if (order == (menuManager.kalip == CaltarelConstants.LessonType.StoriesGame4 ? rastgeleKelimeler.Count : answerWordArray.Length))
                 {
                     PlayerPrefs.SetInt(prefs, 1);
                 }
@@ -654,12 +654,12 @@ public class Game8Manager : BaseLesson
     }
 
     /// <summary>
-    /// N counts a correct answer and advances; F subtracts a point with no floor. Both work
-    /// regardless of the help state.
+    /// N counts a correct answer for the round on the board and advances; F subtracts a point with
+    /// no floor. Both work regardless of the help state.
     /// </summary>
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.N))
+        if (Input.GetKeyDown(KeyCode.N) && answerWordArray != null)
         {
             correct++;
             StartCoroutine(Sonraki());

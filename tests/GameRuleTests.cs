@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules every game keeps: a row's own sounds.</summary>
+/// <summary>Rules every game keeps: a row's own sounds, the N key, right-to-left answers.</summary>
 public class GameRuleTests
 {
     /// <summary>A copy of the server data in which the game's rows keep their order and its last row is changed.</summary>
@@ -56,6 +56,46 @@ public class GameRuleTests
             // The last row is loaded last, so the clips it was given stay in these fields.
             foreach (var clip in new[] { "TextSound", "QuestionSound", "AnswerSound" })
                 Assert.Null(TestApp.Get<AudioClip>(game, clip));
+        }
+    }
+
+    /// <summary>N answers the question on the board once: pressed again while the answer plays, or after the end, it does nothing.</summary>
+    [Theory]
+    [InlineData("More games,Pick", "25", 3)]
+    [InlineData("More games,Listen", "30", 3)]
+    [InlineData("More games,Build", "26", 2)]
+    [InlineData("More games,RightArrow2,Yes or no", "31", 2)]
+    public void NAnswersOnlyTheQuestionOnTheBoard(string path, string bolum, int rows)
+    {
+        // The last row's picture is a text, which the end screen hides with the board.
+        var data = Data(bolum, row => { row["resim"] = "The last one."; row["resim_metindir"] = 1; });
+        using (var app = new TestApp(serverData: data))
+        {
+            Open(app, path);
+            for (int q = 0; q < rows; q++) { app.Run("key N"); app.Run("key N"); app.Run("wait 5"); }
+            app.Run("key N");
+            app.Run("wait 3");
+            Assert.True(app.Has("Smile"));
+            Assert.False(app.Has("BoardText"));
+        }
+    }
+
+    [Theory]
+    [InlineData("More games,Pick")]
+    [InlineData("More games,Listen")]
+    public void RightToLeftTheRightAnswerIsNotOfferedAgainAsAWrongOne(string path)
+    {
+        using (var app = new TestApp())
+        {
+            Open(app, path);
+            Singleton<LanguageManager>.Instance.caltarelLanguage = CaltarelConstants.CaltarelLanguage.Arabic;
+            UnityEngine.Random.InitState(1);
+            for (int q = 0; q < 2; q++)
+            {
+                app.Run("key N");
+                app.Run("wait 5");
+                Assert.Equal(3, "ABC".Select(l => app.Text("Answer" + l + "/Text")).Distinct().Count());
+            }
         }
     }
 }
