@@ -20,10 +20,10 @@ public class CaltarelConstants
     public const string ppLink = "https://lessons.example/tr/contract/contract_security";
 
     /// <summary>
-    /// Set once, when the class is first used. The language's enum name sits between the App path
-    /// and Files. A language change after that does not update it.
+    /// Made on each use, so it follows a language change. The language's enum name sits between
+    /// the App path and Files.
     /// </summary>
-    public static string dataLink = "https://lessons.example/App/" + languageFolder + "/Files";
+    public static string dataLink { get { return "https://lessons.example/App/" + languageFolder + "/Files"; } }
     public const string phpFolder = "AppPhp";
     
     /// <summary>

@@ -39,7 +39,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void OnlyArabicTextIsTurnedRightToLeft()
+    public void LanguageChangeTurnsOnlyArabicRightToLeftAndMovesTheFilesFolder()
     {
         using (new TestApp())
         {
@@ -48,6 +48,7 @@ public class StartupTests
             language.caltarelLanguage = CaltarelConstants.CaltarelLanguage.Arabic;
             Assert.Equal("ba\ndc", language.CheckRTL("ab\ncd"));
             Assert.Null(language.CheckRTL(null));
+            Assert.EndsWith("/App/Arabic/Files", CaltarelConstants.dataLink);
             language.caltarelLanguage = CaltarelConstants.CaltarelLanguage.English;
         }
     }
