@@ -1277,10 +1277,10 @@ public class BaseLesson : MonoBehaviour
                 timeSpan = endTime.Subtract(startTime);
                 Singleton<DataManager>.Instance.SaveLesson(startTime, endTime, (int)timeSpan.TotalSeconds);
 
-                // The key is LicenceKeyPrefs, then "Lesson:", then the four menu ids run together.
-                // For example, ids 2, 5, 1, 3 end in "Lesson:2513". The stored value counts
+                // The key is LicenceKeyPrefs, then "Lesson:", then the four menu ids joined with "_".
+                // For example, ids 2, 5, 1, 3 end in "Lesson:2_5_1_3". The stored value counts
                 // completions and stops at 6.
-                var lessonName = CaltarelConstants.LicenceKeyPrefs + "Lesson:" + menuManager.kategoriid.ToString() + menuManager.menuid.ToString() + menuManager.altmenuid.ToString() + menuManager.enaltmenuid.ToString();
+                var lessonName = CaltarelConstants.LicenceKeyPrefs + "Lesson:" + menuManager.kategoriid.ToString() + "_" + menuManager.menuid.ToString() + "_" + menuManager.altmenuid.ToString() + "_" + menuManager.enaltmenuid.ToString();
                 var lessonScore = PlayerPrefs.GetInt(lessonName, 0);
 
                 // Coins fall with each repeat completion: 100, 80, 60, 50, 40, then 10 for every
@@ -1947,7 +1947,7 @@ public class BaseLesson : MonoBehaviour
     /// Counts shows, not distinct rows, and back presses count too. With 4 rows, two shows store
     /// 0.5 and five shows store 1.25. Until the stored value is exactly 1, each show overwrites it
     /// with this session's ratio, even a lower one. An exact 1 is kept. The key joins the four menu
-    /// ids with no separators.
+    /// ids with "_", as MenuButton reads it.
     /// </summary>
     public void CalculatePercentage(int count)
     {
@@ -1955,7 +1955,7 @@ public class BaseLesson : MonoBehaviour
 
         tempPercentage = tempCount / count;
 
-        var lessonPercentagePrefs = "LessonPercentage:" + menuManager.kategoriid.ToString() + menuManager.menuid.ToString() + menuManager.altmenuid.ToString() + menuManager.enaltmenuid.ToString();
+        var lessonPercentagePrefs = "LessonPercentage:" + menuManager.kategoriid.ToString() + "_" + menuManager.menuid.ToString() + "_" + menuManager.altmenuid.ToString() + "_" + menuManager.enaltmenuid.ToString();
 
         if (PlayerPrefs.GetFloat(lessonPercentagePrefs) != 1)
         {

@@ -272,10 +272,10 @@ public class MenuButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             }
             else
             {
-                // The key joins the four ids with no separator, so kategori 1, menu 2, alt 0, en
-                // alt 5 gives "LessonPercentage:1205". A stored value of exactly 1 is treated as a
-                // finished lesson.
-                string key = "LessonPercentage:"+kategori_id.ToString()+menu_id.ToString()+altmenu_id.ToString()+enaltmenu_id.ToString();
+                // The key joins the four ids with "_", so kategori 1, menu 2, alt 0, en alt 5 gives
+                // "LessonPercentage:1_2_0_5". A stored value of exactly 1 is treated as a finished
+                // lesson.
+                string key = "LessonPercentage:"+kategori_id.ToString()+"_"+menu_id.ToString()+"_"+altmenu_id.ToString()+"_"+enaltmenu_id.ToString();
                 if(PlayerPrefs.GetFloat(key, 0) != 1)
                 {
                     FillBar(PlayerPrefs.GetFloat(key));

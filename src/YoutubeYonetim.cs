@@ -105,8 +105,8 @@ public class YoutubeYonetim : MonoBehaviour
 
     public void VideoIzlendi()
     {
-        // The reward count is kept per menu path; the ids are joined with no separator.
-        string key = CaltarelConstants.LicenceKeyPrefs + "Video:" + menuManager.kategoriid.ToString() + menuManager.menuid.ToString() + menuManager.altmenuid.ToString() + menuManager.enaltmenuid.ToString();
+        // The reward count is kept per menu path; the ids are joined with "_".
+        string key = CaltarelConstants.LicenceKeyPrefs + "Video:" + menuManager.kategoriid.ToString() + "_" + menuManager.menuid.ToString() + "_" + menuManager.altmenuid.ToString() + "_" + menuManager.enaltmenuid.ToString();
 
         int solvedCount = PlayerPrefs.GetInt(key, 0);
 

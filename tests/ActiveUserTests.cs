@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Collections.Generic;
@@ -96,7 +97,7 @@ public class ActiveUserTests
             Assert.Contains("\"menu_id\":2", Post(app, "GetUserContent.php"));
             FinishLesson(app, "Colours");
             Assert.Equal(180, Singleton<CoinManager>.Instance.GetCoin());
-            PlayerPrefs.SetInt(CaltarelConstants.LicenceKeyPrefs + "Lesson:1200", 5);
+            PlayerPrefs.SetInt(CaltarelConstants.LicenceKeyPrefs + "Lesson:1_2_0_0", 5);
             FinishLesson(app, "Colours");
             Assert.Equal(190, Singleton<CoinManager>.Instance.GetCoin());
             Assert.Equal(3, Singleton<DataManager>.Instance.userData.userContent.list.Count);
@@ -121,6 +122,23 @@ public class ActiveUserTests
             FinishLesson(app, "Is it a cat?");
             app.Tap("BackButton3");
             Assert.True(app.Has("Pets/Check"));
+        }
+    }
+
+    [Fact]
+    public void ProgressStaysWithItsLessonWhenTheIdsRunTogether()
+    {
+        // Extra becomes (1, 61) and The dog (1, 6, 10): the same digits in a row.
+        var dir = StartupTests.CopyServerData();
+        foreach (var (file, from, to) in new[] { ("menus1.json", "\"menu_id\":11,", "\"menu_id\":61,"), ("menus2.json", "\"menu_id\":6,\"alt_menu_id\":2,", "\"menu_id\":6,\"alt_menu_id\":10,") })
+            File.WriteAllText(Path.Combine(dir, file), File.ReadAllText(Path.Combine(dir, file)).Replace(from, to));
+        using (var app = new TestApp(serverData: dir))
+        {
+            TestApp.Accept(101, 1);
+            app.Tap("Words");
+            FinishLesson(app, "Extra");
+            app.Tap("Stories");
+            Assert.Equal("%0", app.Text("The dog/Percent"));
         }
     }
 

@@ -177,7 +177,7 @@ public class LessonTests
             app.Tap("PlayPauseButton");
             app.Run("wait 5");
             Assert.False(app.Has("VideoPanel(Clone)"));
-            Assert.Equal(1, PlayerPrefs.GetInt(CaltarelConstants.LicenceKeyPrefs + "Video:1100"));
+            Assert.Equal(1, PlayerPrefs.GetInt(CaltarelConstants.LicenceKeyPrefs + "Video:1_1_0_0"));
             app.Tap("EndButton");
             app.Run("wait 3");
             app.Tap("VideoPanelBack");

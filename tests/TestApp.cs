@@ -58,7 +58,7 @@ public sealed class TestApp : IDisposable
     }
 
     /// <summary>The progress saved for the lesson open from the menu.</summary>
-    public static float Progress { get { var m = MenuManager.Instance; return PlayerPrefs.GetFloat("LessonPercentage:" + m.kategoriid + m.menuid + m.altmenuid + m.enaltmenuid); } }
+    public static float Progress { get { var m = MenuManager.Instance; return PlayerPrefs.GetFloat("LessonPercentage:" + m.kategoriid + "_" + m.menuid + "_" + m.altmenuid + "_" + m.enaltmenuid); } }
 
     public void Dispose()
     {
