@@ -1014,8 +1014,9 @@ public class MenuManager : Singleton<MenuManager>
     private void DownloadDone()
     {
         Debug.Log("<color=yellow>All Download Done.</color>");
-        // The same flag as at subscription picks which manager's events to detach.
-        if (settingsManager.downloadContent == true)
+        // The same rule as at subscription picks which manager's events to detach: a pre-download
+        // run always listens to DownloadManager.
+        if (settingsManager.downloadContent == true || virtualLesson)
         {
             DownloadManager.downloadDone -= DownloadDone;
             DownloadManager.downloadFail -= DownloadFail;
@@ -1040,7 +1041,7 @@ public class MenuManager : Singleton<MenuManager>
     private void DownloadFail()
     {
         Debug.Log("<color=red>Download Failed.</color>");
-        if (settingsManager.downloadContent == true)
+        if (settingsManager.downloadContent == true || virtualLesson)
         {
             DownloadManager.downloadDone -= DownloadDone;
             DownloadManager.downloadFail -= DownloadFail;

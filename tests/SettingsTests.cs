@@ -80,6 +80,12 @@ public class SettingsTests
             Assert.Equal("All lesson files are downloaded.", app.Message);
             foreach (var f in new[] { "unit1/cat.png", "unit1/cat.ogg", "games/fish.ogg", "unit3/desk.png" })
                 Assert.True(File.Exists(Path.Combine(app.DataDir, f)), f);
+            // Run again with data kept in memory, over the files on the device: it lets go of the download events.
+            Open(app);
+            app.Tap("DownloadToggle");
+            app.Tap("DownloadAllButton");
+            app.Run("wait 10");
+            Assert.Null(DownloadManager.downloadDone);
         }
     }
 
