@@ -178,15 +178,15 @@ public class Helpers : MonoBehaviour
     
     private static void LoadSoundByte(byte[] b64, MonoBehaviour m, UnityAction<UnityEngine.Object> callback)
     {
-        // Every call writes the same TempSound.ogg in devicePath and then reads it back.
-        // Overlapping calls therefore share and overwrite one file.
-        string fileName = "TempSound",
+        // Every call writes its own TempSound file in devicePath, reads it back and then deletes
+        // it, so overlapping calls never overwrite each other's sound.
+        string fileName = "TempSound" + Guid.NewGuid().ToString("N"),
                 location = devicePath;
 
         if (!Directory.Exists(location))
             Directory.CreateDirectory(location);
 
         File.WriteAllBytes(location + "/" + fileName + ".ogg", b64);
-        LoadSound(fileName, m, delegate(UnityEngine.Object v) { callback?.Invoke(v); });
+        LoadSound(fileName, m, delegate(UnityEngine.Object v) { callback?.Invoke(v); File.Delete(location + "/" + fileName + ".ogg"); });
     }
 }
