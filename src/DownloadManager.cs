@@ -23,6 +23,9 @@ public class DownloadManager : Singleton<DownloadManager>
     public static bool downloadSuccess;
 
     private bool breaking;
+    // The file request in flight and its target, so that a stop can release them.
+    private UnityWebRequest uwr;
+    private string uwrHedef;
     void OnEnable()
     {
         PermissionPanel.permissionDone += StartDownload;
@@ -297,7 +300,8 @@ public class DownloadManager : Singleton<DownloadManager>
 
     private IEnumerator DownloadFile(string dosyaUrlYolu, string dosyaHedefYol)
     {
-        UnityWebRequest uwr = new UnityWebRequest(dosyaUrlYolu, "GET");
+        uwr = new UnityWebRequest(dosyaUrlYolu, "GET");
+        uwrHedef = dosyaHedefYol;
         uwr.downloadHandler = new DownloadHandlerFile(dosyaHedefYol);
         yield return uwr.SendWebRequest();
         if (uwr.result == UnityWebRequest.Result.Success)
@@ -311,6 +315,7 @@ public class DownloadManager : Singleton<DownloadManager>
             downloadSuccess = false;
         }
         uwr.Dispose();
+        uwr = null;
     }
 
     public void ShowLodingPanel()
@@ -329,6 +334,17 @@ public class DownloadManager : Singleton<DownloadManager>
         // the panel only after it is done.
         breaking = true;
         StopAllCoroutines();
+        // A file download cut off by the stop is released, and its partial file deleted so that
+        // the existence check queues it again next time.
+        if (uwr != null)
+        {
+            uwr.Dispose();
+            uwr = null;
+            if (System.IO.File.Exists(uwrHedef))
+            {
+                System.IO.File.Delete(uwrHedef);
+            }
+        }
         Destroy(applicationManager.loadingPanel);
     }
 }
