@@ -108,14 +108,13 @@ public class ConfigRemoteManager : Singleton<ConfigRemoteManager>
         UpdateNumber = remoteConfigs.list.Where(l => l.remote_key == "UpdateNumber").ToList()[0].remote_value;
         Debug.Log("<color=green>UpdateNumber : " + UpdateNumber + "</color>");
 
-        // Versions are compared with the dots removed, e.g. "1.2.10" becomes 1210. "1.10.0" (1100)
-        // then ranks below "1.9.9" (199) only when digit counts match, and values over 32767 or
-        // non-digits throw.
-        short updateNumberInt = Convert.ToInt16(UpdateNumber.Replace(".", ""));
-        short versionNumberInt = Convert.ToInt16(VersionNumber.Replace(".", ""));
+        // Versions are compared part by part, so "1.10.0" ranks above "1.9.9" and "1.1" above
+        // "1.0.0". A version needs two to four numeric parts, else this throws.
+        Version updateVersion = new Version(UpdateNumber);
+        Version appVersion = new Version(VersionNumber);
 
         // isUpdateRequired is only ever set to true here, never cleared.
-        if (updateNumberInt > versionNumberInt)
+        if (updateVersion > appVersion)
         {
             isUpdateRequired = true;
         }

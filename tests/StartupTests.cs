@@ -92,12 +92,14 @@ public class StartupTests
         }
     }
 
-    [Fact]
-    public void NewerVersionOnServerShowsUpdatePanelThatCloses()
+    [Theory]
+    [InlineData("1.0.1")]
+    [InlineData("1.1")]
+    public void NewerVersionOnServerShowsUpdatePanelThatCloses(string version)
     {
         var dir = CopyServerData();
         var configs = Path.Combine(dir, "configs.json");
-        File.WriteAllText(configs, File.ReadAllText(configs).Replace("\"UpdateNumber\",\"remote_value\":\"1.0.0\"", "\"UpdateNumber\",\"remote_value\":\"1.0.1\""));
+        File.WriteAllText(configs, File.ReadAllText(configs).Replace("\"UpdateNumber\",\"remote_value\":\"1.0.0\"", "\"UpdateNumber\",\"remote_value\":\"" + version + "\""));
         using (var app = new TestApp(serverData: dir))
         {
             Assert.True(app.Has("UpdatePanel(Clone)"));
