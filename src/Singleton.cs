@@ -37,7 +37,9 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
     protected virtual void Awake()
     {
-        if (_instance == null)
+        // An instance already found through Instance, before this Awake, is kept over scene loads
+        // here too.
+        if (_instance == null || _instance == this)
         {
             _instance = this as T;
             DontDestroyOnLoad(gameObject);
