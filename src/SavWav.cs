@@ -42,7 +42,8 @@ public static class SavWav
 
     public static AudioClip TrimSilence(AudioClip clip, float min)
     {
-        var samples = new float[clip.samples];
+        // clip.samples counts frames; the data holds one value per channel in each.
+        var samples = new float[clip.samples * clip.channels];
 
         clip.GetData(samples, 0);
 
@@ -80,9 +81,10 @@ public static class SavWav
             }
         }
 
-        samples.RemoveRange(i, samples.Count - i);
+        // The last loud value at i stays; only what follows it goes.
+        samples.RemoveRange(i + 1, samples.Count - i - 1);
 
-        var clip = AudioClip.Create("TempClip", samples.Count, channels, hz, stream);
+        var clip = AudioClip.Create("TempClip", samples.Count / channels, channels, hz, stream);
 
         clip.SetData(samples.ToArray(), 0);
 
@@ -104,7 +106,7 @@ public static class SavWav
 
     static void ConvertAndWrite(FileStream fileStream, AudioClip clip)
     {
-        var samples = new float[clip.samples];
+        var samples = new float[clip.samples * clip.channels];
 
         clip.GetData(samples, 0);
 

@@ -207,6 +207,22 @@ public class LessonTests
     }
 
     [Fact]
+    public void StereoRecordingIsTrimmedAndSavedWhole()
+    {
+        using (var app = new TestApp())
+        {
+            var clip = AudioClip.Create("voice", 4, 2, 8000, false);
+            clip.SetData(new[] { 0f, 0f, .5f, -.5f, .25f, .5f, 0f, 0f }, 0);
+            var trimmed = SavWav.TrimSilence(clip, .1f);
+            var kept = new float[trimmed.samples * trimmed.channels];
+            trimmed.GetData(kept, 0);
+            Assert.Equal(new[] { .5f, -.5f, .25f, .5f }, kept);
+            SavWav.Save("voice", clip, "");
+            Assert.Equal(44 + 4 * 2 * 2, new FileInfo(Path.Combine(app.DataDir, "voice.wav")).Length);
+        }
+    }
+
+    [Fact]
     public void NoMicrophoneOpensThePermissionPanel()
     {
         using (var app = new TestApp(noMicrophone: true))
