@@ -14,6 +14,7 @@ public class YukleniyorVideoGosterici : MonoBehaviour
 
     /// <summary>
     /// The loop waits at most one second before playing, whether or not preparation has finished.
+    /// The picture is taken again once the video is prepared, since there is none before.
     /// </summary>
     IEnumerator VideoOynat(){
         player.Prepare();
@@ -28,6 +29,8 @@ public class YukleniyorVideoGosterici : MonoBehaviour
 
          image.texture = player.texture;
         player.Play();
+        yield return new WaitUntil(() => player.isPrepared);
+        image.texture = player.texture;
     }
 
     /// <summary>
