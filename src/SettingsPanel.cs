@@ -104,6 +104,9 @@ public class SettingsPanel : MonoBehaviour
         }
         // The saved voice index defaults to 0 and assumes the same voice order as availableVoices.
         voicerBox.value = PlayerPrefs.GetInt(CaltarelConstants.MenuPrefs.VoicerPrefs,0);
+        // Options added to the list directly, and an unchanged value, leave the caption as
+        // ClearOptions left it, empty, so it is refreshed here.
+        voicerBox.RefreshShownValue();
     }
     public void DropdownChanged(Dropdown dropdown)
     {

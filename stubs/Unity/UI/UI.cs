@@ -86,6 +86,8 @@ namespace UnityEngine.UI
             set { var v = Math.Max(0, Math.Min(value, m_Options.Count - 1)); if (m_Value == v) return; m_Value = v; onValueChanged.Invoke(v); }
         }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; }
+        /// <summary>Nothing is drawn: the host's screen shows the chosen option itself.</summary>
+        public void RefreshShownValue() { }
         public void AddOptions(List<string> list) { foreach (var s in list) m_Options.Add(new OptionData(s)); }
     }
 
