@@ -32,7 +32,9 @@ public class CoinPanel : MonoBehaviour
     /// </summary>
     IEnumerator CreateCoins(int coin)
     {
-        closedBox.SetActive(true);
+        // The box opens: the closed one gives way to the full one.
+        closedBox.SetActive(false);
+        fullBox.SetActive(true);
         int coinCount;
         coinCount = coin / 10;
         for (int i = 0; i < coinCount; i++)
