@@ -16,11 +16,13 @@ public class CallManager : Singleton<CallManager>
     }
 
     /// <summary>
-    /// Each click spawns a new panel; only the latest one is tracked for HideCallPanell.
+    /// One panel at a time: a click while it is open leaves it, so HideCallPanell closes the one
+    /// on screen.
     /// </summary>
     private void ShowCallPanel()
     {
-        callPanel = Instantiate(callPanelPrefab, spawnHolder);
+        if (callPanel == null)
+            callPanel = Instantiate(callPanelPrefab, spawnHolder);
     }
 
     public void HideCallPanell()

@@ -59,7 +59,8 @@ public class MenuButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     void CheckPercentageSetting()
     {
         // For non-Active users the percentage and bar stay hidden whatever the setting says. For
-        // Active users the showPercentage setting decides.
+        // Active users the showPercentage setting decides, and a checked button keeps its check
+        // mark in place of the percentage.
         if(Singleton<ApplicationManager>.Instance.userType != CaltarelConstants.UserType.Active)
         {
             if(rakamYazi != null)
@@ -69,7 +70,7 @@ public class MenuButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             return;
         }
         if (rakamYazi != null)
-            rakamYazi.gameObject.SetActive(Singleton<SettingsManager>.Instance.showPercentage);
+            rakamYazi.gameObject.SetActive(Singleton<SettingsManager>.Instance.showPercentage && !isChecked);
         if (fillBar != null)
             fillBar.transform.parent.gameObject.SetActive(Singleton<SettingsManager>.Instance.showPercentage);
     }

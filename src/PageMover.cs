@@ -110,6 +110,11 @@ public class PageMover : MonoBehaviour, IDragHandler, IEndDragHandler
 
     public void OnEndDrag(PointerEventData eventData)
     {
+        if (isMoving)
+        {
+            return;
+        }
+
         // Dividing by screen width keeps maxDifference independent of resolution.
         float fark = (eventData.pressPosition.x - eventData.position.x) / Screen.width;
 
