@@ -59,7 +59,8 @@ public class MenuButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     void CheckPercentageSetting()
     {
         // For non-Active users the percentage and bar stay hidden whatever the setting says. For
-        // Active users the showPercentage setting decides.
+        // Active users the showPercentage setting decides, and a checked button keeps its check
+        // mark in place of the percentage.
         if(Singleton<ApplicationManager>.Instance.userType != CaltarelConstants.UserType.Active)
         {
             if(rakamYazi != null)
@@ -69,7 +70,7 @@ public class MenuButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             return;
         }
         if (rakamYazi != null)
-            rakamYazi.gameObject.SetActive(Singleton<SettingsManager>.Instance.showPercentage);
+            rakamYazi.gameObject.SetActive(Singleton<SettingsManager>.Instance.showPercentage && !isChecked);
         if (fillBar != null)
             fillBar.transform.parent.gameObject.SetActive(Singleton<SettingsManager>.Instance.showPercentage);
     }
@@ -272,10 +273,10 @@ public class MenuButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             }
             else
             {
-                // The key joins the four ids with no separator, so kategori 1, menu 2, alt 0, en
-                // alt 5 gives "LessonPercentage:1205". A stored value of exactly 1 is treated as a
-                // finished lesson.
-                string key = "LessonPercentage:"+kategori_id.ToString()+menu_id.ToString()+altmenu_id.ToString()+enaltmenu_id.ToString();
+                // The key joins the four ids with "_", so kategori 1, menu 2, alt 0, en alt 5 gives
+                // "LessonPercentage:1_2_0_5". A stored value of exactly 1 is treated as a finished
+                // lesson.
+                string key = "LessonPercentage:"+kategori_id.ToString()+"_"+menu_id.ToString()+"_"+altmenu_id.ToString()+"_"+enaltmenu_id.ToString();
                 if(PlayerPrefs.GetFloat(key, 0) != 1)
                 {
                     FillBar(PlayerPrefs.GetFloat(key));

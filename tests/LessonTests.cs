@@ -177,7 +177,7 @@ public class LessonTests
             app.Tap("PlayPauseButton");
             app.Run("wait 5");
             Assert.False(app.Has("VideoPanel(Clone)"));
-            Assert.Equal(1, PlayerPrefs.GetInt(CaltarelConstants.LicenceKeyPrefs + "Video:1100"));
+            Assert.Equal(1, PlayerPrefs.GetInt(CaltarelConstants.LicenceKeyPrefs + "Video:1_1_0_0"));
             app.Tap("EndButton");
             app.Run("wait 3");
             app.Tap("VideoPanelBack");
@@ -203,6 +203,22 @@ public class LessonTests
             Assert.DoesNotContain("playing Microphone", app.Show());
             app.Tap("RepeatVoiceButton");
             Assert.Contains("VoiceRecordButton playing Microphone 2.0s", app.Show());
+        }
+    }
+
+    [Fact]
+    public void StereoRecordingIsTrimmedAndSavedWhole()
+    {
+        using (var app = new TestApp())
+        {
+            var clip = AudioClip.Create("voice", 4, 2, 8000, false);
+            clip.SetData(new[] { 0f, 0f, .5f, -.5f, .25f, .5f, 0f, 0f }, 0);
+            var trimmed = SavWav.TrimSilence(clip, .1f);
+            var kept = new float[trimmed.samples * trimmed.channels];
+            trimmed.GetData(kept, 0);
+            Assert.Equal(new[] { .5f, -.5f, .25f, .5f }, kept);
+            SavWav.Save("voice", clip, "");
+            Assert.Equal(44 + 4 * 2 * 2, new FileInfo(Path.Combine(app.DataDir, "voice.wav")).Length);
         }
     }
 

@@ -39,7 +39,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void OnlyArabicTextIsTurnedRightToLeft()
+    public void LanguageChangeTurnsOnlyArabicRightToLeftAndMovesTheFilesFolder()
     {
         using (new TestApp())
         {
@@ -48,6 +48,7 @@ public class StartupTests
             language.caltarelLanguage = CaltarelConstants.CaltarelLanguage.Arabic;
             Assert.Equal("ba\ndc", language.CheckRTL("ab\ncd"));
             Assert.Null(language.CheckRTL(null));
+            Assert.EndsWith("/App/Arabic/Files", CaltarelConstants.dataLink);
             language.caltarelLanguage = CaltarelConstants.CaltarelLanguage.English;
         }
     }
@@ -91,12 +92,14 @@ public class StartupTests
         }
     }
 
-    [Fact]
-    public void NewerVersionOnServerShowsUpdatePanelThatCloses()
+    [Theory]
+    [InlineData("1.0.1")]
+    [InlineData("1.1")]
+    public void NewerVersionOnServerShowsUpdatePanelThatCloses(string version)
     {
         var dir = CopyServerData();
         var configs = Path.Combine(dir, "configs.json");
-        File.WriteAllText(configs, File.ReadAllText(configs).Replace("\"UpdateNumber\",\"remote_value\":\"1.0.0\"", "\"UpdateNumber\",\"remote_value\":\"1.0.1\""));
+        File.WriteAllText(configs, File.ReadAllText(configs).Replace("\"UpdateNumber\",\"remote_value\":\"1.0.0\"", "\"UpdateNumber\",\"remote_value\":\"" + version + "\""));
         using (var app = new TestApp(serverData: dir))
         {
             Assert.True(app.Has("UpdatePanel(Clone)"));
