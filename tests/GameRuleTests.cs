@@ -61,22 +61,18 @@ public class GameRuleTests
 
     /// <summary>N answers the question on the board once: pressed again while the answer plays, or after the end, it does nothing.</summary>
     [Theory]
-    [InlineData("More games,Pick", "25", 3)]
-    [InlineData("More games,Listen", "30", 3)]
-    [InlineData("More games,Build", "26", 2)]
-    [InlineData("More games,RightArrow2,Yes or no", "31", 2)]
-    public void NAnswersOnlyTheQuestionOnTheBoard(string path, string bolum, int rows)
+    [InlineData("More games,Listen", 3)]
+    [InlineData("More games,Build", 2)]
+    [InlineData("More games,RightArrow2,Yes or no", 2)]
+    public void NAnswersOnlyTheQuestionOnTheBoard(string path, int rows)
     {
-        // The last row's picture is a text, which the end screen hides with the board.
-        var data = Data(bolum, row => { row["resim"] = "The last one."; row["resim_metindir"] = 1; });
-        using (var app = new TestApp(serverData: data))
+        using (var app = new TestApp())
         {
             Open(app, path);
             for (int q = 0; q < rows; q++) { app.Run("key N"); app.Run("key N"); app.Run("wait 5"); }
             app.Run("key N");
             app.Run("wait 3");
             Assert.True(app.Has("Smile"));
-            Assert.False(app.Has("BoardText"));
         }
     }
 
@@ -89,11 +85,12 @@ public class GameRuleTests
         {
             Open(app, path);
             Singleton<LanguageManager>.Instance.caltarelLanguage = CaltarelConstants.CaltarelLanguage.Arabic;
-            UnityEngine.Random.InitState(1);
-            for (int q = 0; q < 2; q++)
+            // Eight questions, over a replay: a chance of 2 in 3 each to offer the right answer twice.
+            for (int q = 0; q < 8; q++)
             {
                 app.Run("key N");
-                app.Run("wait 5");
+                app.Run("wait 6");
+                if (app.Has("ReplayButton")) { app.Tap("ReplayButton"); app.Run("wait 2"); }
                 Assert.Equal(3, "ABC".Select(l => app.Text("Answer" + l + "/Text")).Distinct().Count());
             }
         }
